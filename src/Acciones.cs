@@ -9,11 +9,8 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BD;
-using GrabadorTesaLib.Clases.Comunicacion;
 using PAComun;
 using PAComun.ConfiguracionRecursosXML;
-using PGNucleo.PGComponentesFormulario.Personalizados;
-using PGNucleo.PGFContenedorCliente;
 using Properties_Controles = PAComun.Properties.Resources;
 
 namespace Modulo_ControlAccesos
@@ -278,7 +275,7 @@ namespace Modulo_ControlAccesos
         /// <summary><inheritdoc/></summary>
         public override Image Imagen
         {
-            get { return this.ContenedorCliente.CrearIconoCompuesto(Modulo_ControlAccesos.Properties.Resources.LectorSPEC, PGNucleo.PGTipoIcono.UserTick, this.TamañoImagenPorDefecto); }
+            get { return this.ContenedorCliente.CrearIconoCompuesto(global::Modulo_ControlAccesos.Properties.Resources.LectorSPEC, PGNucleo.PGTipoIcono.UserTick, this.TamañoImagenPorDefecto); }
         }
 
         /// <summary><inheritdoc/></summary>

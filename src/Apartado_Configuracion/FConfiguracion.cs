@@ -229,7 +229,7 @@ namespace Modulo_ControlAccesos.Apartado_Configuracion
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Modulo_ControlAccesos.Apartado_Configuracion.FConfiguracion));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(global::Modulo_ControlAccesos.Apartado_Configuracion.FConfiguracion));
 			PGNucleo.PGVentana.PGCategoriaVentana pgCategoriaVentana = new PGNucleo.PGVentana.PGCategoriaVentana();
 			PGNucleo.PGVentana.PGCategoriaVentana pgCategoriaVentana2 = new PGNucleo.PGVentana.PGCategoriaVentana();
 			cOrganigrama = new PAComun.Controles.ControlOrganigrama();

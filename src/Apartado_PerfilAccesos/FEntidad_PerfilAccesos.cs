@@ -3,7 +3,6 @@ using ComponentFactory.Krypton.Toolkit;
 using Modulo_ControlAccesos.Apartado_RutaAccesos;
 using Modulo_ControlAccesos.Properties;
 using PAComun;
-using PAComun.Asignacion;
 using PGNucleo;
 using PGNucleo.Clases.Areas.PGBuscador;
 using System;

@@ -5,7 +5,6 @@ using System.Linq;
 
 using System.Data.Linq;
 using PGNucleo;
-using BD.Funciones;
 
 using System.Data.SqlTypes;
 using System.Windows.Forms;

@@ -3,7 +3,6 @@ using System.Linq;
 
 using PGNucleo;
 using PGNucleo.Controles;
-using PGNucleo.PGEntidadesGenericas;
 
 using System.Windows.Forms;
 using System.Data.Linq;
