@@ -201,6 +201,29 @@ namespace Modulo_ControlAccesos
             return true;
         }
 
+        /// <summary>
+        /// A person may be sent to the TESA system only if migrated (as for writing a card) and with
+        /// access to at least one door through its profile. Otherwise an error is shown and false is returned.
+        /// </summary>
+        private bool ComprobarUsuarioSePuedeEnviar()
+        {
+            if (!ComprobarUsuarioSePuedeGrabar())
+                return false;
+
+            using (BDDataContext dc = new BDDataContext())
+            {
+                bool tieneAcceso = dc.ExecuteQuery<int>("SELECT IDRecurso FROM VACC_Persona_Lector WHERE IDPersona = {0}", IDPersona).Any();
+
+                if (!tieneAcceso)
+                {
+                    PGMessageBox.Error(Resources.Tesa_ErrorElUsuarioNoTieneAccesoANingunaPuerta, Resources.Tesa_Titulo_Mensajes);
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -978,6 +978,42 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
         }        
 
         /// <summary>
+        /// Opens output salida of the resource: NX0346 intercoms through their own HTTP door
+        /// commands, 2N intercoms through their switch API, and the other readers and controllers
+        /// through the Matrix integration service, whose address is the ServicioIntegracionMatrix setting.
+        /// </summary>
+        public void Abrir_Puerta(int idRecurso, int salida)
+        {
+            try
+            {
+                using (BDDataContext dc = new BDDataContext())
+                {
+                    REC_Recurso recurso = dc.REC_Recursos.First(r => r.ID == idRecurso);
+                    object conf = recurso.LeerConfiguracion();
+                    string url;
+
+                    if (conf is NX0346)
+                        url = "http://" + (conf as NX0346).DireccionIP + (salida == 2 ? "/abrirPuerta2" : "/abrirPuerta");
+                    else if (conf is Portero2N)
+                        url = "http://" + (conf as Portero2N).DireccionIP + "/api/switch/ctrl?switch=" + salida.ToString() + "&action=trigger";
+                    else
+                    {
+                        string ipMatrix = System.Configuration.ConfigurationManager.AppSettings["ServicioIntegracionMatrix"];
+                        url = recurso.IDTipoRecurso == -110 ? GenerarURLAperturaAccesoTerminal(ipMatrix, salida)
+                                                            : GenerarURLAperturaAccesoConcentrador(ipMatrix, recurso.NSerie, salida);
+                    }
+
+                    using (MyWebClient webClient = new MyWebClient())
+                        webClient.DownloadString(url);
+                }
+            }
+            catch (Exception ex)
+            {
+                PGMessageBox.Avisar(ex.Message, "Error Abriendo la Puerta");
+            }
+        }
+
+        /// <summary>
         /// Opens the 2N video window, or focuses it if a window named after its IP is already open.
         /// Without a Portero2N configuration it does nothing.
         /// </summary>

@@ -135,7 +135,25 @@ namespace ComponentFactory.Krypton.Toolkit
             Size = new Size(250, 31);
             Values = new HeaderValues(this);
             ButtonSpecs = new HeaderButtonSpecCollection(_Botones);
+            _Descripcion.TextChanged += (s, e) => AjustarAlto();
+            _Descripcion.SizeChanged += (s, e) => AjustarAlto();
         }
+
+        /// <summary>
+        /// La cabecera crece en alto lo que necesite la descripción para verse en varias líneas,
+        /// hasta ALTO_MAXIMO (lo que le dejan los diseños de las ventanas); lo que no cabe acaba en puntos suspensivos.
+        /// </summary>
+        private void AjustarAlto()
+        {
+            if (_Descripcion.Width <= 0)
+                return;
+            int alto = TextRenderer.MeasureText(_Descripcion.Text, _Descripcion.Font, new Size(_Descripcion.Width, int.MaxValue),
+                                                TextFormatFlags.WordBreak).Height + Padding.Vertical + 4;
+            if (alto > Height && Height < ALTO_MAXIMO)
+                Height = Math.Min(alto, ALTO_MAXIMO);
+        }
+
+        private const int ALTO_MAXIMO = 48;
 
         public HeaderStyle HeaderStyle { get; set; } = HeaderStyle.Primary;
 

@@ -110,6 +110,21 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class KryptonComboBox : ComboBox, ISupportInitialize
     {
+        /// <summary>
+        /// En Mono, un -1 en un combo enlazado a datos vuelve a seleccionar el elemento actual de la lista;
+        /// la segunda vez sí lo deja sin selección, como hace .NET a la primera.
+        /// </summary>
+        public override int SelectedIndex
+        {
+            get { return base.SelectedIndex; }
+            set
+            {
+                base.SelectedIndex = value;
+                if (value == -1 && base.SelectedIndex != -1)
+                    base.SelectedIndex = -1;
+            }
+        }
+
         public void BeginInit() { }
 
         public void EndInit() { }

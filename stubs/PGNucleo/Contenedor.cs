@@ -2,7 +2,6 @@
 // la sesión, los eventos y el servidor de accesos (que aquí sólo registra los eventos que recibe).
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -96,6 +95,12 @@ namespace PGNucleo
         private readonly Dictionary<int, List<PGVistaInforme>> _VistasInforme = new Dictionary<int, List<PGVistaInforme>>();
         private readonly Label _Detalle;
 
+        /// <summary>Apartados de fichas (de otros módulos del ERP) sobre los que se ofrecen acciones.</summary>
+        private static readonly Dictionary<int, string> _NombresFichas = new Dictionary<int, string>
+        {
+            { 1002, "trabajadores" }, { 3001, "clientes" }, { 3003, "contactos" }, { 19004, "empleados de contratas" }, { 5002, "recursos" }
+        };
+
         /// <summary>Contenedor cliente en marcha (el último creado).</summary>
         public static PGIContenedorCliente IContenedorCliente { get; private set; }
 
@@ -179,7 +184,8 @@ namespace PGNucleo
             nodo = nodoModulo.Nodes.Add("Acciones sobre fichas");
             foreach (var grupo in acciones.GroupBy(a => a.IDApartado).OrderBy(g => g.Key))
             {
-                TreeNode nodoApartado = nodo.Nodes.Add("Fichas del apartado " + grupo.Key);
+                string nombreFichas;
+                TreeNode nodoApartado = nodo.Nodes.Add("Fichas de " + (_NombresFichas.TryGetValue(grupo.Key, out nombreFichas) ? nombreFichas : "apartado") + " (" + grupo.Key + ")");
                 foreach (PGAccionApartado accion in grupo.OrderBy(a => a.Grupo).ThenBy(a => a.Posicion))
                     nodoApartado.Nodes.Add(new TreeNode(accion.Grupo + ": " + accion.Nombre) { Tag = accion });
             }
@@ -503,16 +509,14 @@ namespace PGNucleo
         public int? BuscarEntidadModal(Type claseEntidad)
         {
             PGEntidadBD entidad = (PGEntidadBD)Activator.CreateInstance(claseEntidad, true);
-            List<int> ids = BuscarElementosModal(entidad.ConfiguracionBuscador);
-            return ids == null ? null : (int?)ids[0];
+            List<int> ids = PGBuscador.BuscarIDsModal(entidad.ConfiguracionBuscador, false);
+            return ids == null || ids.Count == 0 ? null : (int?)ids[0];
         }
 
         /// <summary>Busca con la configuración dada y devuelve los identificadores elegidos, o null si se cancela.</summary>
         public List<int> BuscarElementosModal(PGConfigBuscador config)
         {
-            string campoID = string.IsNullOrEmpty(config.CampoID) ? "ID" : config.CampoID;
-            List<int> ids = PGBuscador.BuscarDataRowsModal(config).Cast<DataRow>().Select(r => Convert.ToInt32(r[campoID])).ToList();
-            return ids.Count == 0 ? null : ids;
+            return PGBuscador.BuscarIDsModal(config, true);
         }
 
         /// <summary>Envía el evento al servidor de accesos (sustituto que lo registra).</summary>

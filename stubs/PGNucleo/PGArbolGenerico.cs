@@ -109,7 +109,7 @@ namespace PGNucleo.ArbolGenerico
             }
             if (raices.Count > 1 && !NodoRaizMultiple)
             {
-                TreeNode raiz = new TreeNode(TipoNodo?.Name ?? "Raíz");
+                TreeNode raiz = new TreeNode("Todos");
                 raiz.Nodes.AddRange(raices.ToArray());
                 _Arbol.Nodes.Add(raiz);
             }
@@ -171,7 +171,8 @@ namespace PGNucleo.ArbolGenerico
             if (padre == null) return null;
             // El campo puede guardar el objeto padre o su identificador
             if (_Nodos.Contains(padre)) return padre;
-            return _Nodos.FirstOrDefault(x => x != null && Equals(Convert.ToString(Leer(x, CampoID)), Convert.ToString(padre)));
+            string id = Convert.ToString(padre.GetType() == o.GetType() ? Leer(padre, CampoID) : padre);
+            return _Nodos.FirstOrDefault(x => x != null && Convert.ToString(Leer(x, CampoID)) == id);
         }
 
         private int Posicion(object o)

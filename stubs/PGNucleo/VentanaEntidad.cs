@@ -2,7 +2,7 @@
 // entidad de base de datos (PGEntidadBD) con su ciclo de vida: nuevo, buscar, guardar, eliminar,
 // actualizar y deshacer.
 using System;
-using System.Data;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using BD;
@@ -128,10 +128,9 @@ namespace PGNucleo
         /// <summary>Busca un registro con el buscador de la entidad y lo abre.</summary>
         private void Buscar()
         {
-            PGConfigBuscador config = CrearEntidad().ConfiguracionBuscador;
-            DataRow fila = PGBuscador.BuscarDataRowsModal(config).Cast<DataRow>().FirstOrDefault();
-            if (fila != null)
-                AbrirRegistro(Convert.ToInt32(fila[string.IsNullOrEmpty(config.CampoID) ? "ID" : config.CampoID]));
+            List<int> ids = PGBuscador.BuscarIDsModal(CrearEntidad().ConfiguracionBuscador, false);
+            if (ids != null && ids.Count > 0)
+                AbrirRegistro(ids[0]);
         }
 
         /// <summary>

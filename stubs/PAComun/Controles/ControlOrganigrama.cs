@@ -90,7 +90,8 @@ namespace PAComun.Controles
             _Grupos.AddRange(grupos);
             _Arbol.BeginUpdate();
             _Arbol.Nodes.Clear();
-            foreach (PREA_Grupo grupo in _Grupos.OrderBy(g => g.Nombre))
+            // Los grupos cuelgan de su grupo padre (IDPadre); sin padre en la lista, de la raíz
+            foreach (PREA_Grupo grupo in _Grupos.Where(g => !_Grupos.Any(p => p.ID == g.IDPadre)).OrderBy(g => g.Nombre))
                 _Arbol.Nodes.Add(CrearNodo(grupo));
             _Arbol.ExpandAll();
             _Arbol.EndUpdate();
@@ -111,7 +112,14 @@ namespace PAComun.Controles
                 foreach (PREA_Grupo_Trabajador gt in grupo.PREA_Grupo_Trabajadors)
                     nodo.Nodes.Add(new TreeNode(NombreTrabajador(gt) + (gt.EsResponsable ? " (responsable)" : "")) { Tag = gt });
             }
+            foreach (PREA_Grupo hijo in Subgrupos(grupo).OrderBy(g => g.Nombre))
+                nodo.Nodes.Add(CrearNodo(hijo));
             return nodo;
+        }
+
+        private IEnumerable<PREA_Grupo> Subgrupos(PREA_Grupo grupo)
+        {
+            return grupo.ID == 0 ? Enumerable.Empty<PREA_Grupo>() : _Grupos.Where(g => g != grupo && g.IDPadre == grupo.ID);
         }
 
         private static string NombreTrabajador(PREA_Grupo_Trabajador gt)
@@ -121,20 +129,28 @@ namespace PAComun.Controles
 
         private TreeNode BuscarNodo(PREA_Grupo grupo)
         {
-            return _Arbol.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Tag == grupo);
+            return grupo == null ? null : Nodos(_Arbol.Nodes).FirstOrDefault(n => n.Tag == grupo);
+        }
+
+        private static IEnumerable<TreeNode> Nodos(TreeNodeCollection nodos)
+        {
+            return nodos.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodos(n.Nodes)));
         }
 
         #endregion
 
         #region Alta, cambio de nombre y baja de grupos
 
-        /// <summary>Añade un grupo con ese nombre y avisa con OnGrupoNuevo</summary>
-        public PREA_Grupo NuevoGrupo(string nombre)
+        /// <summary>Añade un grupo con ese nombre (dentro del padre, si está guardado) y avisa con OnGrupoNuevo</summary>
+        public PREA_Grupo NuevoGrupo(string nombre, PREA_Grupo padre = null)
         {
             PREA_Grupo grupo = new PREA_Grupo() { Nombre = nombre };
+            TreeNode nodoPadre = padre != null && padre.ID != 0 ? BuscarNodo(padre) : null;
+            if (nodoPadre != null)
+                grupo.IDPadre = padre.ID;
             _Grupos.Add(grupo);
             TreeNode nodo = CrearNodo(grupo);
-            _Arbol.Nodes.Add(nodo);
+            (nodoPadre?.Nodes ?? _Arbol.Nodes).Add(nodo);
             _Arbol.SelectedNode = nodo;
             OnGrupoNuevo?.Invoke(this, new GroupListChangedEventArgs(grupo));
             return grupo;
@@ -152,11 +168,16 @@ namespace PAComun.Controles
             OnGrupoEditado?.Invoke(this, new GroupListChangedEventArgs(grupo));
         }
 
-        /// <summary>Quita el grupo del árbol y avisa con OnGrupoEliminado</summary>
+        /// <summary>Quita el grupo del árbol y avisa con OnGrupoEliminado (no si tiene subgrupos)</summary>
         public void EliminarGrupo(PREA_Grupo grupo)
         {
             if (grupo == null)
                 return;
+            if (Subgrupos(grupo).Any())
+            {
+                PGMessageBox.Avisar("El grupo '" + grupo.Nombre + "' tiene subgrupos: elimínelos antes.", "Grupos");
+                return;
+            }
             _Grupos.Remove(grupo);
             BuscarNodo(grupo)?.Remove();
             OnGrupoEliminado?.Invoke(this, new GroupListChangedEventArgs(grupo));
@@ -165,7 +186,7 @@ namespace PAComun.Controles
         private void BotonNuevo()
         {
             // El nombre se escribe directamente en el nodo nuevo
-            PREA_Grupo grupo = NuevoGrupo("Nuevo grupo");
+            PREA_Grupo grupo = NuevoGrupo("Nuevo grupo", GrupoSeleccionado);
             BuscarNodo(grupo)?.BeginEdit();
         }
 

@@ -23,7 +23,6 @@ namespace PAComun.Properties
         #region Textos de los buscadores
 
         public static string Buscadores_Perfil { get { return "Perfil"; } }
-        public static string Buscadores_ID { get { return "ID"; } }
         public static string Buscadores_Persona { get { return "Persona"; } }
         public static string Buscadores_Nombre { get { return "Nombre"; } }
         public static string Buscadores_NSerie { get { return "Nº de serie"; } }
@@ -43,7 +42,6 @@ namespace PAComun.Properties
         public static string Buscadores_Minutos { get { return "Minutos"; } }
         public static string Buscadores_FechaInicio { get { return "Fecha de inicio"; } }
         public static string Buscadores_FechaFin { get { return "Fecha de fin"; } }
-        public static string Buscadores_FechaAsignacion { get { return "Fecha de asignación"; } }
         public static string Buscadores_TipoPersona { get { return "Tipo de persona"; } }
 
         public static string Buscadores_BuscadorDeRecursos { get { return "Buscador de recursos"; } }

@@ -62,7 +62,12 @@ namespace Modulo_ControlAccesos.Tests
                     _Pendientes.Remove(r);
                     _Atendidos.Add(f);
                     Vistos.Add(Textos(f));
-                    r.Accion(f);
+                    // Fuera del temporizador: si la respuesta abre otra ventana modal, esta también se atiende
+                    f.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        try { r.Accion(f); }
+                        catch (Exception ex) { Inesperados.Add("Error al responder a " + f.GetType().Name + ": " + ex); }
+                    }));
                     return;
                 }
                 if (!_Vistos.ContainsKey(f)) _Vistos[f] = DateTime.Now;

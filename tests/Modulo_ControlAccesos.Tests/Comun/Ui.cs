@@ -10,15 +10,17 @@ namespace Modulo_ControlAccesos.Tests
     public static class Ui
     {
         private static Control _Marshal;
+        private static readonly CultureInfo Espanol = new CultureInfo("es-ES");
 
         static Ui()
         {
+            // El hilo no toca campos estáticos de esta clase mientras se inicializa (se bloquearía)
             ManualResetEventSlim listo = new ManualResetEventSlim();
+            Control marshal = null;
             Thread hilo = new Thread(() =>
             {
-                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("es-ES");
-                _Marshal = new Control();
-                IntPtr h = _Marshal.Handle;
+                marshal = new Control();
+                IntPtr h = marshal.Handle;
                 listo.Set();
                 Application.Run();
             });
@@ -26,6 +28,7 @@ namespace Modulo_ControlAccesos.Tests
             hilo.IsBackground = true;
             hilo.Start();
             listo.Wait();
+            _Marshal = marshal;
         }
 
         /// <summary>Ejecuta la acción en el hilo de interfaz y devuelve sus excepciones al hilo de la prueba.</summary>
@@ -40,6 +43,8 @@ namespace Modulo_ControlAccesos.Tests
             ExceptionDispatchInfo error = null;
             _Marshal.Invoke((MethodInvoker)(() =>
             {
+                // Invoke trae la cultura del hilo que llama: la interfaz trabaja en español, como el anfitrión
+                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = Espanol;
                 try { resultado = funcion(); }
                 catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex); }
             }));
