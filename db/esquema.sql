@@ -7,7 +7,7 @@ DROP VIEW IF EXISTS VACC_Persona_Lector;
 DROP TABLE IF EXISTS ACC_LectorTandaLectores, ACC_LectorPersona, ACC_HistoricoPerfilPersona, ACC_Persona,
   ACC_Ruta_Recurso, ACC_Ruta, ACC_Perfil_Recurso, ACC_Perfil, ACC_TipoRecursoLector, SPEC_Persona, MIG_Migracion,
   PREA_Grupo_Trabajador, PREA_Grupo, REC_Recurso, REC_TipoRecurso, PLA_Zona, PLA_Plaza, PLA_TipoZona, PLA_TipoPlaza,
-  CLI_Cliente, TRA_Trabajador, PAC_Persona, PAC_Imagen, PAC_Calendario, PGT_Modulo;
+  CLI_Cliente, TRA_Trabajador, CON_Contacto, CTA_EmpleadoContrata, PAC_Persona, PAC_Imagen, PAC_Calendario, PGT_Modulo;
 SET FOREIGN_KEY_CHECKS = 1;
 
 -- ---------------------------------------------------------------- Generales
@@ -48,6 +48,17 @@ CREATE TABLE CLI_Cliente (
 );
 
 CREATE TABLE TRA_Trabajador (
+  ID INT NOT NULL PRIMARY KEY,
+  FOREIGN KEY (ID) REFERENCES PAC_Persona (ID) ON DELETE CASCADE
+);
+
+-- Contacto (apartado 3003) y empleado de contratas (19004): su ID es el de la persona
+CREATE TABLE CON_Contacto (
+  ID INT NOT NULL PRIMARY KEY,
+  FOREIGN KEY (ID) REFERENCES PAC_Persona (ID) ON DELETE CASCADE
+);
+
+CREATE TABLE CTA_EmpleadoContrata (
   ID INT NOT NULL PRIMARY KEY,
   FOREIGN KEY (ID) REFERENCES PAC_Persona (ID) ON DELETE CASCADE
 );

@@ -63,7 +63,7 @@ namespace Modulo_ControlAccesos.Clases
 
 					row.Cells[Col_Perfil.Name].Value = perfil.ACC_Perfil.Nombre;
 					row.Cells[Col_Descripcion.Name].Value = perfil.ACC_Perfil.Descripcion;
-					row.Cells[Col_Perfil.Name].Value = perfil.ACC_Perfil.Nombre;
+					row.Cells[Col_Calendario.Name].Value = perfil.PAC_Calendario?.Nombre;
 
 					// The tag holds the profile ID, so AbrirEntidad needs no second lookup.
 					row.Tag = perfil.IDPerfil;

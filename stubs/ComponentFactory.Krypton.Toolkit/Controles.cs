@@ -91,6 +91,16 @@ namespace ComponentFactory.Krypton.Toolkit
         public LabelValues Values { get; }
 
         public LabelStyle LabelStyle { get; set; } = LabelStyle.NormalPanel;
+
+        /// <summary>
+        /// Marcar o desmarcar avisa también con CheckStateChanged, como en .NET (en Mono, Checked solo
+        /// lanza CheckedChanged).
+        /// </summary>
+        public new bool Checked
+        {
+            get { return base.Checked; }
+            set { CheckState = value ? CheckState.Checked : CheckState.Unchecked; }
+        }
     }
 
     public class KryptonRadioButton : RadioButton

@@ -15,10 +15,12 @@ namespace PAComun
         /// <summary>Nombre completo de la persona P (como PAC_Persona.NombreCompleto)</summary>
         internal const string SqlNombrePersona = "CONCAT_WS(' ', NULLIF(TRIM(P.Nombre), ''), NULLIF(TRIM(P.Apellidos), ''))";
 
-        /// <summary>Tipo de la persona P: 1 trabajador, 2 cliente, 3 otro (contacto o empleado de contrata)</summary>
-        internal const string SqlIDTipoPersona = "CASE WHEN T.ID IS NOT NULL THEN 1 WHEN C.ID IS NOT NULL THEN 2 ELSE 3 END";
-        internal const string SqlTipoPersona = "CASE WHEN T.ID IS NOT NULL THEN 'Trabajador' WHEN C.ID IS NOT NULL THEN 'Cliente' ELSE 'Contacto / contrata' END";
-        internal const string SqlJoinTipoPersona = " LEFT JOIN TRA_Trabajador T ON (T.ID = P.ID) LEFT JOIN CLI_Cliente C ON (C.ID = P.ID)";
+        /// <summary>Tipo de la persona P: 1 trabajador, 2 cliente, 3 contacto, 4 empleado de contratas</summary>
+        internal const string SqlIDTipoPersona = "CASE WHEN T.ID IS NOT NULL THEN 1 WHEN C.ID IS NOT NULL THEN 2 WHEN CO.ID IS NOT NULL THEN 3 WHEN EC.ID IS NOT NULL THEN 4 END";
+        internal const string SqlTipoPersona = "CASE WHEN T.ID IS NOT NULL THEN 'Trabajador' WHEN C.ID IS NOT NULL THEN 'Cliente' " +
+                                               "WHEN CO.ID IS NOT NULL THEN 'Contacto' WHEN EC.ID IS NOT NULL THEN 'Empleado de contratas' END";
+        internal const string SqlJoinTipoPersona = " LEFT JOIN TRA_Trabajador T ON (T.ID = P.ID) LEFT JOIN CLI_Cliente C ON (C.ID = P.ID)" +
+                                                   " LEFT JOIN CON_Contacto CO ON (CO.ID = P.ID) LEFT JOIN CTA_EmpleadoContrata EC ON (EC.ID = P.ID)";
 
         #endregion
 
@@ -49,14 +51,15 @@ namespace PAComun
             return config;
         }
 
-        /// <summary>Personas de los tipos permitidos (contactos y empleados de contratas: personas que no son
-        /// trabajadores ni clientes)</summary>
+        /// <summary>Personas de los tipos permitidos (cada tipo, por su tabla: TRA_Trabajador, CLI_Cliente,
+        /// CON_Contacto, CTA_EmpleadoContrata)</summary>
         public static PGConfigBuscador DePersonas(bool trabajadores, bool clientes, bool contactos, bool contratas)
         {
             List<int> tipos = new List<int>();
             if (trabajadores) tipos.Add(1);
             if (clientes) tipos.Add(2);
-            if (contactos || contratas) tipos.Add(3);
+            if (contactos) tipos.Add(3);
+            if (contratas) tipos.Add(4);
 
             PGConfigBuscadorSQL config = new PGConfigBuscadorSQL();
             config.VistaSQL = "SELECT P.ID, P.Nombre, P.Apellidos, " + SqlNombrePersona + " AS Persona, " +

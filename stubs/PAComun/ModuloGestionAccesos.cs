@@ -8,15 +8,16 @@ namespace PAComun.ModuloGestionAccesos
         /// <summary>Configuración del módulo de control de accesos</summary>
         public class Configuracion_ModuloAccesos
         {
-            /// <summary>Comportamiento del monitor y de la ventana de vídeo al recibir una llamada</summary>
+            /// <summary>Comportamiento del monitor y de la ventana de vídeo al recibir una llamada. La pantalla de
+            /// configuración guarda los nombres de sus opciones y el monitor lee los suyos: son alias del mismo valor.</summary>
             public enum ComportamientosdeLlamada
             {
                 Normal,
                 CierreAut,
                 Simultaneas,
-                LanzarVentanaVideo,
-                NoLanzarVentanaVideo,
-                LanzarVideo
+                LanzarVentanaVideo = Normal,
+                NoLanzarVentanaVideo = CierreAut,
+                LanzarVideo = Simultaneas
             }
 
             public ComportamientosdeLlamada ComportamientosLlamada { get; set; }

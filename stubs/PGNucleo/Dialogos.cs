@@ -133,12 +133,16 @@ namespace PGNucleo
             Text = titulo;
             _Cabecera.Text = titulo + (string.IsNullOrEmpty(descripcion) ? "" : Environment.NewLine + descripcion);
             Control = control;
-            Size tamano = control.Size;
+            // El tamaño del control o el que necesita (un GestorClase, el de todos sus campos), el mayor
+            Size tamano = control.Size, preferido = control.PreferredSize;
+            tamano = new Size(Math.Max(tamano.Width, preferido.Width), Math.Max(tamano.Height, preferido.Height));
             if (control is Form f)
             {
                 tamano = f.ClientSize;
                 f.TopLevel = false;
                 f.FormBorderStyle = FormBorderStyle.None;
+                // Al entrar en el bucle modal, Mono desactiva todo formulario con ventana, también el alojado
+                Shown += (s, e) => f.Enabled = true;
             }
             control.Dock = DockStyle.Fill;
             Controls.Add(control);

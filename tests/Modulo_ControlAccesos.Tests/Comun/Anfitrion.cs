@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using PGNucleo;
 
@@ -36,7 +37,7 @@ namespace Modulo_ControlAccesos.Tests
         {
             Ui.Ejecutar(() =>
             {
-                foreach (Form f in Contenedor.Ventanas) f.Close();
+                foreach (Form f in Contenedor.Ventanas.ToList()) f.Close();
                 Contenedor.Close();
             });
             Dialogos.Limpiar();

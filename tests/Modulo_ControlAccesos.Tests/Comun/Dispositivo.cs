@@ -22,11 +22,15 @@ namespace Modulo_ControlAccesos.Tests
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dispositivos.exe");
             _Proceso = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --http http://{Http}/ --tesa {Tesa}:{PuertoTesa} {argumentos}")
             {
-                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true, RedirectStandardError = true
             });
+            // El aviso de que está en marcha sale por la salida de errores; las peticiones, por la estándar
+            ManualResetEventSlim enMarcha = new ManualResetEventSlim();
+            _Proceso.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("Dispositivos en marcha")) enMarcha.Set(); };
             _Proceso.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_Lineas) _Lineas.Add(e.Data); };
             _Proceso.BeginOutputReadLine();
-            Esperar(l => l.Length > 0, 10000);
+            _Proceso.BeginErrorReadLine();
+            if (!enMarcha.Wait(10000)) { Dispose(); throw new Exception("Dispositivos.exe no arrancó"); }
         }
 
         /// <summary>Líneas impresas hasta ahora.</summary>
