@@ -288,6 +288,10 @@ INSERT INTO REC_TipoRecurso (ID, Nombre, Referencia) VALUES
 INSERT INTO ACC_TipoRecursoLector (IDTipoRecurso) VALUES
   (-10), (-11), (-17), (-21), (-22), (-23), (-24), (-49), (-110), (-505), (-506), (-507), (-700), (-800);
 
+-- Icono de los tipos de recurso en el plano del monitor: una imagen en blanco (marcador de posición)
+INSERT INTO PAC_Imagen (Nombre, Imagen) VALUES ('Recurso', UNHEX('89504e470d0a1a0a0000000d49484452000000100000001008060000001ff3ff61000000194944415478da63686868f84f0966183560d4805103868b0100898f7f1f87d7e6c90000000049454e44ae426082'));
+UPDATE REC_TipoRecurso SET IDImagen = LAST_INSERT_ID();
+
 -- ---------------------------------------------------------------- Registro de accesos (PAComun)
 -- Lo escribe el servidor de accesos: una fila por acceso (momento, persona, lector, zona, sentido, resultado e
 -- identificador usado: tarjeta, huella, teléfono...). Lo leen las vistas de informe de PAComun.BuscadoresAccesos.

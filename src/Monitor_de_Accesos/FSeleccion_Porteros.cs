@@ -1116,7 +1116,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                             FVideo.IP = "";
                             FVideo.Puerto = "8089";
                             FVideo.Mac = "";                            
-                            FVideo._cierreAutomatico= _cierreAutomatico;
+                            FVideo._cierreAutomatico= ComportamientoLlamada() == 2;
                             FVideo.Tag = "video";
                             FVideo.Nombre = "Video Portero " + recurso.NSerie;
                             if (recurso.PLA_Zona != null)

@@ -4,7 +4,7 @@
 // grabador de tarjetas TESA en un puerto TCP, con la tarjeta que tiene encima (protocolo en GrabadorTesaLib).
 // Escribe en la salida estándar una línea por petición recibida: "GET /ruta?consulta" o "TESA orden".
 //
-// Uso: Dispositivos.exe [--http http://127.0.0.1:18080/] [--tesa 127.0.0.1:18090] [--parametros 110]
+// Uso: Dispositivos.exe [--http http://127.0.0.1/] [--tesa 127.0.0.1:18090] [--parametros 110]
 //                       [--rfid CODIGO [--usuario U] [--activacion FECHA] [--caducidad FECHA] [--password P]]
 // Sin --rfid no hay tarjeta sobre el grabador. Sigue hasta que se le mata, o hasta que se cierra su
 // entrada estándar si esta es una tubería.
@@ -48,7 +48,7 @@ namespace Dispositivos
         {
             Dictionary<string, string> opciones = new Dictionary<string, string>
             {
-                ["--http"] = "http://127.0.0.1:18080/",
+                ["--http"] = "http://127.0.0.1/",
                 ["--tesa"] = "127.0.0.1:18090",
                 ["--parametros"] = _Parametros
             };

@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using BD;
-using Modulo_ControlAccesos.Apartado_PerfilAccesos;
 using PAComun;
 using PAComun.ConfiguracionRecursosXML;
 using PAComun.ModuloGestionAccesos;

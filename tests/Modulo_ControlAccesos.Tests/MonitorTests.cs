@@ -33,11 +33,6 @@ namespace Modulo_ControlAccesos.Tests
 
         public MonitorTests()
         {
-            // Los tipos de recurso con imagen: sin ella el monitor no pone su icono en el plano
-            MemoryStream png = new MemoryStream();
-            using (Bitmap b = new Bitmap(8, 8)) b.Save(png, ImageFormat.Png);
-            long imagen = BaseDatos.Ejecutar("INSERT INTO PAC_Imagen (Nombre, Imagen) VALUES ('icono', @p0)", png.ToArray());
-            BaseDatos.Ejecutar("UPDATE REC_TipoRecurso SET IDImagen = @p0", imagen);
             long tipo = BaseDatos.Ejecutar("INSERT INTO PLA_TipoZona (Nombre, Color) VALUES ('Planta', '3366CC')");
             // Un recurso por zona: el monitor centra en su zona los iconos de todos ellos
             int edificio = Zona("Edificio", null, tipo);
@@ -103,13 +98,6 @@ namespace Modulo_ControlAccesos.Tests
 
         private void Llamar(int idRecurso) { Ui.Ejecutar(() => Contenedor.EnviarEventoCliente(new PulsacionBotonPortero { Identificador = idRecurso })); }
 
-        /// <summary>El vídeo del portero no se puede reproducir con el puerto en la dirección (ver API.md): avisa y la ventana sigue.</summary>
-        private static void AceptarAvisoVideo(int veces = 1)
-        {
-            for (int i = 0; i < veces; i++)
-                Dialogos.Responder<PGFMensaje>(m => m.BotonAceptar.PerformClick(), m => m.Text == "Error cargando video");
-        }
-
         private static FVideo_Portero[] Videos() { return Ui.Ejecutar(() => Application.OpenForms.OfType<FVideo_Portero>().ToArray()); }
 
         private static int Peticiones(Dispositivo d, string peticion) { return d.Lineas.Count(l => l == "GET " + peticion); }
@@ -159,7 +147,6 @@ namespace Modulo_ControlAccesos.Tests
                 Assert.Equal(new[] { "Edificio", "Garaje", "Muelle", "Patio", "Portería", "Simulacros", "Sótano" },
                              Ui.Ejecutar(() => Arbol(monitor).ListaNodos.Cast<PLA_Zona>().Select(z => z.Nombre).OrderBy(n => n).ToArray()));
 
-                AceptarAvisoVideo();
                 Llamar(_Portero);
                 Llamar(_Portero);
                 Ui.Ejecutar(() =>
@@ -192,7 +179,6 @@ namespace Modulo_ControlAccesos.Tests
             using (Dispositivo d = new Dispositivo("--parametros 100"))
             {
                 FSeleccion_Porteros monitor = AbrirMonitor();
-                AceptarAvisoVideo();
                 Llamar(_Portero);
                 FVideo_Portero video = Videos().Single();
                 Ui.Ejecutar(() =>
@@ -201,6 +187,7 @@ namespace Modulo_ControlAccesos.Tests
                     string textos = Dialogos.Textos(video);
                     Assert.Contains("Direccion IP: " + Dispositivo.Http, textos);
                     Assert.Contains("Direccion MAC: 00:11:22:33:44:55", textos);
+                    Assert.Contains("http://" + Dispositivo.Http + ":8089/stream", textos);
                     // Parámetros 100: solo la puerta 1, en la ventana y en la fila
                     Assert.True(Dialogos.Buscar<Control>(video, "_BAceptar").Visible);
                     Assert.False(Dialogos.Buscar<Control>(video, "_BPuerta2").Visible);
@@ -247,17 +234,20 @@ namespace Modulo_ControlAccesos.Tests
                 Llamar(_Portero);
                 Assert.Equal(1, Ui.Ejecutar(() => Rejilla(monitor).Rows.Count));
                 Assert.Empty(Videos());
+                // Cierre automático: el vídeo abierto desde la fila se cierra solo a los 7 s
+                PulsarBoton(monitor, _Portero, 1);
+                Assert.Single(Videos());
+                Ui.Esperar(7500);
+                Assert.Empty(Videos());
 
                 // Abrir sólo el vídeo de la llamada: solo si no hay otro vídeo abierto
                 Configurar(ComportamientosdeLlamada.LanzarVideo);
-                AceptarAvisoVideo();
                 Llamar(_Portero2);
                 Llamar(_Portero3);
                 Assert.Equal("Portero patio" + _Portero2, Videos().Single().Name);
 
                 // Abrir la ventana de vídeo: siempre, también para una llamada ya en la rejilla
                 Configurar(ComportamientosdeLlamada.LanzarVentanaVideo);
-                AceptarAvisoVideo();
                 Llamar(_Portero);
                 Assert.Equal(2, Videos().Length);
                 Assert.Equal(3, Ui.Ejecutar(() => Rejilla(monitor).Rows.Count));
@@ -322,7 +312,6 @@ namespace Modulo_ControlAccesos.Tests
                 ClicEnIcono(monitor, _Portero, MouseButtons.Left, true);
                 Assert.Empty(Videos());
                 Configurar(ComportamientosdeLlamada.LanzarVentanaVideo, true);
-                AceptarAvisoVideo();
                 ClicEnIcono(monitor, _Portero, MouseButtons.Left, true);
                 Assert.Single(Videos());
 

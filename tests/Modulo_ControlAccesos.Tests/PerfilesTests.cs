@@ -151,7 +151,20 @@ namespace Modulo_ControlAccesos.Tests
         {
             int perfil = Perfil("Visitas");
             Trabajador("Ana", "López", perfil);
-            FEntidad_PerfilAccesos ventana = AbrirPerfil(perfil);
+            BaseDatos.Ejecutar("INSERT INTO ACC_Perfil (Nombre, Temporal) VALUES ('Visitas temporales', 1)");
+
+            // Buscado y abierto desde la ficha: el buscador no ofrece los perfiles temporales
+            FEntidad_PerfilAccesos ventana = AbrirApartado<FEntidad_PerfilAccesos>(10001);
+            int encontrados = 0;
+            Dialogos.Responder<PGVentanaBuscador>(b =>
+            {
+                b.PanelBusqueda.EditoresDe("Nombre")[0].Text = "Visitas";
+                b.PanelBusqueda.EjecutarBusqueda();
+                encontrados = b.PanelBusqueda.Resultados.Rows.Count;
+                b.BotonAceptar.PerformClick();
+            });
+            Ui.Ejecutar(() => ventana.BotonBuscar.PerformClick());
+            Assert.Equal(1, encontrados);
             DataGridView personas = Rejilla(ventana, "_DGVPersonas");
             Ui.Ejecutar(() =>
             {
@@ -167,7 +180,7 @@ namespace Modulo_ControlAccesos.Tests
             // Eliminar: se confirma y se rechaza porque tiene personas
             Dialogos.Responder<PGFMensaje>(m => m.BotonSi.PerformClick());
             Assert.Equal("No se puede eliminar el perfil seleccionado, tiene personas asignadas.", PulsarConMensaje(ventana.BotonEliminar));
-            Assert.Equal(1, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Perfil"));
+            Assert.Equal(1, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Perfil WHERE ID = @p0", perfil));
 
             // Se quita la persona y se guarda; entonces sí se elimina
             Dialogos.Responder<PGFMensaje>(m => m.BotonSi.PerformClick());
@@ -179,7 +192,7 @@ namespace Modulo_ControlAccesos.Tests
             });
             Assert.Equal(0, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Persona WHERE IDPerfil = @p0", perfil));
             PulsarConMensaje(ventana.BotonEliminar);
-            Assert.Equal(0, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Perfil"));
+            Assert.Equal(0, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Perfil WHERE ID = @p0", perfil));
             Assert.False(ventana.HayRegistro);
             Assert.Empty(Dialogos.Inesperados);
         }

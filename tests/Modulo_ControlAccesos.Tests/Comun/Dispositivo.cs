@@ -13,7 +13,7 @@ namespace Modulo_ControlAccesos.Tests
         private readonly Process _Proceso;
         private readonly List<string> _Lineas = new List<string>();
 
-        public const string Http = "127.0.0.1:18080";
+        public const string Http = "127.0.0.1";
         public const string Tesa = "127.0.0.1";
         public const int PuertoTesa = 18090;
 
