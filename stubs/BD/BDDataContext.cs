@@ -79,28 +79,21 @@ namespace BD
       public Tabla<ACC_Perfil> ACC_Perfils { get { return Tabla<ACC_Perfil>(); } }
       public Tabla<ACC_Perfil_Recurso> ACC_Perfil_Recursos { get { return Tabla<ACC_Perfil_Recurso>(); } }
       public Tabla<ACC_Persona> ACC_Personas { get { return Tabla<ACC_Persona>(); } }
-      public Tabla<ACC_HistoricoPerfilPersona> ACC_HistoricoPerfilPersonas { get { return Tabla<ACC_HistoricoPerfilPersona>(); } }
       public Tabla<ACC_Ruta> ACC_Rutas { get { return Tabla<ACC_Ruta>(); } }
       public Tabla<ACC_Ruta_Recurso> ACC_Ruta_Recursos { get { return Tabla<ACC_Ruta_Recurso>(); } }
       public Tabla<ACC_TipoRecursoLector> ACC_TipoRecursoLectors { get { return Tabla<ACC_TipoRecursoLector>(); } }
       public Tabla<ACC_LectorPersona> ACC_LectorPersonas { get { return Tabla<ACC_LectorPersona>(); } }
       public Tabla<ACC_LectorTandaLectores> ACC_LectorTandaLectores { get { return Tabla<ACC_LectorTandaLectores>(); } }
       public Tabla<PAC_Persona> PAC_Personas { get { return Tabla<PAC_Persona>(); } }
-      public Tabla<CLI_Cliente> CLI_Clientes { get { return Tabla<CLI_Cliente>(); } }
-      public Tabla<TRA_Trabajador> TRA_Trabajadors { get { return Tabla<TRA_Trabajador>(); } }
       public Tabla<PAC_Calendario> PAC_Calendarios { get { return Tabla<PAC_Calendario>(); } }
-      public Tabla<PAC_Imagen> PAC_Imagens { get { return Tabla<PAC_Imagen>(); } }
       public Tabla<MIG_Migracion> MIG_Migracions { get { return Tabla<MIG_Migracion>(); } }
       public Tabla<SPEC_Persona> SPEC_Personas { get { return Tabla<SPEC_Persona>(); } }
       public Tabla<PREA_Grupo> PREA_Grupos { get { return Tabla<PREA_Grupo>(); } }
       public Tabla<PREA_Grupo_Trabajador> PREA_Grupo_Trabajadors { get { return Tabla<PREA_Grupo_Trabajador>(); } }
       public Tabla<REC_Recurso> REC_Recursos { get { return Tabla<REC_Recurso>(); } }
-      public Tabla<REC_TipoRecurso> REC_TipoRecursos { get { return Tabla<REC_TipoRecurso>(); } }
       public Tabla<PGT_Modulo> PGT_Modulos { get { return Tabla<PGT_Modulo>(); } }
       public Tabla<PLA_Zona> PLA_Zonas { get { return Tabla<PLA_Zona>(); } }
       public Tabla<PLA_TipoZona> PLA_TipoZonas { get { return Tabla<PLA_TipoZona>(); } }
-      public Tabla<PLA_Plaza> PLA_Plazas { get { return Tabla<PLA_Plaza>(); } }
-      public Tabla<PLA_TipoPlaza> PLA_TipoPlazas { get { return Tabla<PLA_TipoPlaza>(); } }
       #endregion
 
       #region Seguimiento
@@ -370,8 +363,6 @@ namespace BD
 
       public void InsertOnSubmit(T entidad) { _Contexto.InsertarAlEnviar(entidad); }
       public void DeleteOnSubmit(T entidad) { _Contexto.BorrarAlEnviar(entidad); }
-      public void InsertAllOnSubmit<TSub>(IEnumerable<TSub> entidades) where TSub : T { foreach (var e in entidades.ToList()) InsertOnSubmit(e); }
-      public void DeleteAllOnSubmit<TSub>(IEnumerable<TSub> entidades) where TSub : T { foreach (var e in entidades.ToList()) DeleteOnSubmit(e); }
 
       public IEnumerator<T> GetEnumerator() { return _Contexto.Leer(typeof(T), null).Cast<T>().GetEnumerator(); }
       IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

@@ -198,12 +198,6 @@ namespace BD
          }
          return conjunto;
       }
-
-      /// <summary>Colecciones ya creadas (sin provocar su carga)</summary>
-      internal IEnumerable<EntidadBD> ElementosDeColecciones()
-      {
-         return _Colecciones.Values.SelectMany(l => l.Cast<EntidadBD>());
-      }
       #endregion
    }
 

@@ -10,15 +10,15 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public enum PaletteRelativeAlign { Inherit, Near, Center, Far }
 
-    public enum HeaderStyle { Primary, Secondary, DockActive, DockInactive, Form, Calendar, Custom1, Custom2, Custom3 }
+    public enum HeaderStyle { Primary, Secondary, Form, Custom1, Custom2 }
 
-    public enum LabelStyle { NormalControl, NormalPanel, BoldControl, BoldPanel, TitleControl, TitlePanel, Custom1, Custom2, Custom3 }
+    public enum LabelStyle { NormalControl, NormalPanel, Custom1, Custom2 }
 
-    public enum PaletteBackStyle { ControlClient, ControlAlternate, PanelClient, PanelAlternate, GridBackgroundList, GridBackgroundSheet, GridBackgroundCustom1, GridBackgroundCustom2, GridBackgroundCustom3 }
+    public enum PaletteBackStyle { ControlClient, PanelClient, GridBackgroundList, GridBackgroundCustom1 }
 
-    public enum DataGridViewStyle { List, Sheet, Custom1, Custom2, Custom3, Mixed }
+    public enum DataGridViewStyle { List, Custom1, Custom2 }
 
-    public enum GridStyle { List, Sheet, Custom1, Custom2, Custom3 }
+    public enum GridStyle { List, Custom1, Custom2 }
 
     #endregion
 }

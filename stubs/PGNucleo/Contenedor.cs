@@ -55,8 +55,6 @@ namespace PGNucleo
     public class PGSesion
     {
         public string Usuario { get; } = Environment.UserName;
-        public string Equipo { get; } = Environment.MachineName;
-        public DateTime Inicio { get; } = DateTime.Now;
     }
 
     #endregion

@@ -148,14 +148,6 @@ namespace PGNucleo
             return Configuracion.Where(c => c.Obligatorio && c.Visible && c.EstaVacio).ToList();
         }
 
-        /// <summary> True si todos los campos visibles obligatorios tienen valor; si no, lleva el foco al primero vacío. </summary>
-        public bool CamposObligatoriosRellenos()
-        {
-            Campo vacio = CamposObligatoriosVacios().FirstOrDefault();
-            vacio?.Editor?.Focus();
-            return vacio == null;
-        }
-
         private static PropertyInfo Propiedad(Type tipo, Campo c)
         {
             if (!c.EnOrigenDatos || string.IsNullOrEmpty(c.Nombre)) return null;

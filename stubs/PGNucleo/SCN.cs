@@ -45,12 +45,6 @@ namespace PGNucleo.SCN
             _Hijos.Add(hijo);
         }
 
-        public void QuitarHijos()
-        {
-            foreach (SCNObjeto hijo in _Hijos) hijo.Padre = null;
-            _Hijos.Clear();
-        }
-
         /// <summary> Área en coordenadas de la escena. </summary>
         public RectangleF AreaAbsoluta
         {
