@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
@@ -57,19 +58,12 @@ namespace PGNucleo
         {
             get
             {
-                try
-                {
-                    using (Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
-                    {
-                        // Sin enviar nada: el sistema elige la interfaz por la que saldría a la red
-                        s.Connect("10.255.255.255", 1);
-                        return ((IPEndPoint)s.LocalEndPoint).Address.ToString();
-                    }
-                }
-                catch (SocketException)
-                {
-                    return "127.0.0.1";
-                }
+                // La primera dirección IPv4 de una interfaz de red activa que no sea la de bucle local
+                IPAddress ip = NetworkInterface.GetAllNetworkInterfaces()
+                    .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                    .SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(u => u.Address)
+                    .FirstOrDefault(d => d.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(d));
+                return ip != null ? ip.ToString() : "127.0.0.1";
             }
         }
 
