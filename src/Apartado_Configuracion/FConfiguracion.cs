@@ -121,6 +121,11 @@ namespace Modulo_ControlAccesos.Apartado_Configuracion
 
 		public void CargarTrasDescartarCambiosOActualizar()
 		{
+			// Cargar creates a new context: with groups in use the tree is refilled from it.
+			if (_CBUsarGrupos.Checked)
+			{
+				cOrganigrama.CargarInfoArbolGrupos(base.ContenedorCliente, _DC.PREA_Grupos.ToList());
+			}
 		}
 
 		public void EscribirDatosEnControles()

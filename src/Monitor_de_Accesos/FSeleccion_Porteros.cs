@@ -1419,7 +1419,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
         }
         /// <summary>
         /// Runs every 500 ms. It sets blinking for each zone from whether its resources appear in
-        /// LlamadasEntrantes, checking them one by one so the last resource checked decides.
+        /// LlamadasEntrantes: a zone blinks while any of its resources is calling.
         /// </summary>
         private void _TimerRefrescoPlano_Tick(object sender, EventArgs e)
         {
@@ -1437,6 +1437,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                         {
                             (obj as PAComun.Zonas.SCNObjeto_Zona).Parpadear(true);
                             refresco = true;
+                            break;
                         }
                          else
                          {

@@ -107,7 +107,7 @@ namespace PAComun
         {
             PGConfigBuscadorSQL config = new PGConfigBuscadorSQL();
             config.VistaSQL = "SELECT S.ID, S.IDPersona, " + SqlNombrePersona + " AS Persona, Z.Nombre AS Zona, S.Entrada, S.Salida, " +
-                              "S.Segundos DIV 60 AS Minutos, SEC_TO_TIME(S.Segundos) AS Tiempo " +
+                              "S.Segundos DIV 60 AS Minutos, CAST(SEC_TO_TIME(S.Segundos) AS CHAR) AS Tiempo " +
                               "FROM (" + SqlEstancias + ") S JOIN PAC_Persona P ON (P.ID = S.IDPersona) JOIN PLA_Zona Z ON (Z.ID = S.IDZona)";
             config.Titulo = Textos.Buscadores_TiempoEnZona;
             config.Descripcion = Textos.Buscadores_TiempoEnZonaDescripcion;
@@ -123,7 +123,7 @@ namespace PAComun
         {
             PGConfigBuscadorSQL config = new PGConfigBuscadorSQL();
             config.VistaSQL = "SELECT MIN(S.ID) AS ID, S.IDPersona, " + SqlNombrePersona + " AS Persona, Z.Nombre AS Zona, DATE(S.Entrada) AS Dia, " +
-                              "SUM(S.Segundos) DIV 60 AS Minutos, SEC_TO_TIME(SUM(S.Segundos)) AS Tiempo " +
+                              "SUM(S.Segundos) DIV 60 AS Minutos, CAST(SEC_TO_TIME(SUM(S.Segundos)) AS CHAR) AS Tiempo " +
                               "FROM (" + SqlEstancias + ") S JOIN PAC_Persona P ON (P.ID = S.IDPersona) JOIN PLA_Zona Z ON (Z.ID = S.IDZona) " +
                               "GROUP BY S.IDPersona, P.Nombre, P.Apellidos, S.IDZona, Z.Nombre, DATE(S.Entrada)";
             config.Titulo = Textos.Buscadores_TiempoDiario;
@@ -140,7 +140,7 @@ namespace PAComun
             PGConfigBuscadorSQL config = new PGConfigBuscadorSQL();
             config.VistaSQL = "SELECT MIN(S.ID) AS ID, S.IDPersona, " + SqlNombrePersona + " AS Persona, Z.Nombre AS Zona, " +
                               "DATE_FORMAT(S.Entrada, '%Y-%m') AS Mes, " +
-                              "SUM(S.Segundos) DIV 60 AS Minutos, SEC_TO_TIME(SUM(S.Segundos)) AS Tiempo " +
+                              "SUM(S.Segundos) DIV 60 AS Minutos, CAST(SEC_TO_TIME(SUM(S.Segundos)) AS CHAR) AS Tiempo " +
                               "FROM (" + SqlEstancias + ") S JOIN TRA_Trabajador T ON (T.ID = S.IDPersona) JOIN PAC_Persona P ON (P.ID = S.IDPersona) " +
                               "JOIN PLA_Zona Z ON (Z.ID = S.IDZona) " +
                               "GROUP BY S.IDPersona, P.Nombre, P.Apellidos, S.IDZona, Z.Nombre, DATE_FORMAT(S.Entrada, '%Y-%m')";

@@ -71,6 +71,8 @@ namespace PGNucleo.Clases.Areas.PGConfigInforme
             StartPosition = FormStartPosition.CenterParent;
             Button cerrar = new Button() { Text = "Cerrar", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
             Panel abajo = new Panel() { Dock = DockStyle.Bottom, Height = 32, Padding = new Padding(4) };
+            // El contenedor abre las vistas sin modal (Show): Cerrar cierra el visor, no solo da el resultado
+            cerrar.Click += (s, e) => Close();
             abajo.Controls.Add(cerrar);
             CancelButton = cerrar;
             Controls.Add(PanelBusqueda);

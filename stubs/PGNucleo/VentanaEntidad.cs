@@ -134,7 +134,8 @@ namespace PGNucleo
         }
 
         /// <summary>
-        /// Guarda el registro. Un error de validación se muestra y no se guarda nada. Si tras Guardar no
+        /// Guarda el registro. Un campo obligatorio vacío de los GestorClase de sus categorías, como en el
+        /// diálogo modal, o un error de validación se muestran y no se guarda nada. Si tras Guardar no
         /// quedan cambios pendientes el registro se vuelve a cargar; si quedan (la entidad no ha guardado)
         /// se deja como está.
         /// </summary>
@@ -144,6 +145,13 @@ namespace PGNucleo
             try
             {
                 Formulario.LeerDatosDeControles();
+                GestorClase.Campo vacio = Categorias.Where(c => c.Panel != null).SelectMany(c => c.Panel.Controls.OfType<GestorClase>())
+                    .SelectMany(gc => gc.CamposObligatoriosVacios()).FirstOrDefault();
+                if (vacio != null)
+                {
+                    PGMessageBox.Avisar("El campo «" + (vacio.Etiqueta ?? vacio.Nombre) + "» es obligatorio.", Text);
+                    return;
+                }
                 if (!Formulario.ValidarControles()) return;
                 Entidad.Validar();
             }

@@ -178,6 +178,10 @@ namespace Modulo_ControlAccesos.Tests
                 Assert.Equal(new[] { "Almacén", "Oficina" }, Organigrama.Grupos.Select(g => g.Nombre).OrderBy(n => n));
                 TreeNode almacen = Dialogos.Buscar<TreeView>(Organigrama).Nodes.Cast<TreeNode>().Single(n => n.Text == "Almacén");
                 Assert.Equal("Luis Pruebas (responsable)", almacen.Nodes.Cast<TreeNode>().Single().Text);
+                // Actualizar descarta el grupo sin guardar: el organigrama se vuelve a cargar del contexto nuevo
+                Organigrama.NuevoGrupo("Descartado");
+                _Ventana.BotonActualizar.PerformClick();
+                Assert.Equal(new[] { "Almacén", "Oficina" }, Organigrama.Grupos.Select(g => g.Nombre).OrderBy(n => n));
 
                 Organigrama.RenombrarGrupo(Organigrama.Grupos.Single(g => g.Nombre == "Oficina"), "Oficina central");
                 Organigrama.EliminarGrupo(Organigrama.Grupos.Single(g => g.Nombre == "Almacén"));

@@ -32,7 +32,7 @@ namespace Modulo_ControlAccesos.Tests
         public MonitorTests()
         {
             long tipo = BaseDatos.Ejecutar("INSERT INTO PLA_TipoZona (Nombre, Color) VALUES ('Planta', '3366CC')");
-            // Un recurso por zona: el monitor centra en su zona los iconos de todos ellos
+            // Un recurso con icono por zona: el monitor centra en su zona los iconos de todos ellos
             int edificio = Zona("Edificio", null, tipo);
             _Porteria = Zona("Portería", edificio, tipo);
             _Garaje = Zona("Garaje", edificio, tipo);
@@ -40,6 +40,7 @@ namespace Modulo_ControlAccesos.Tests
             Zona("Vacía", edificio, tipo);
 
             _Portero = Recurso("Portero entrada", -49, _Porteria, "NX-1", new NX0346 { DireccionIP = Dispositivo.Http, DireccionMAC = "00:11:22:33:44:55" });
+            Recurso("Grabador portería", -600, _Porteria, "TESA-1", null); // sin icono; el último de la zona
             _Portero2 = Recurso("Portero patio", -49, Zona("Patio", edificio, tipo), "NX-2", new NX0346 { DireccionIP = Dispositivo.Http });
             _Portero3 = Recurso("Portero muelle", -49, Zona("Muelle", edificio, tipo), "NX-3", new NX0346 { DireccionIP = Dispositivo.Http });
             _Simulacro = Recurso("Simulacro", -110, Zona("Simulacros", edificio, tipo), "SIM", null);
@@ -80,6 +81,13 @@ namespace Modulo_ControlAccesos.Tests
         private static PGArbolGenerico Arbol(Form monitor) { return Dialogos.Buscar<PGArbolGenerico>(monitor, "pgArbolZonas"); }
 
         private static PAVisorPlano Plano(Form monitor) { return Dialogos.Buscar<PAVisorPlano>(monitor, "paVisordePlanos"); }
+
+        /// <summary>Si la zona parpadea en el plano, tras un ciclo del temporizador del monitor (500 ms).</summary>
+        private static bool Parpadea(Form monitor, int idZona)
+        {
+            Ui.Esperar(700);
+            return Ui.Ejecutar(() => Plano(monitor).Escena.Objetos.OfType<SCNObjeto_Zona>().Single(o => o.ID == idZona).Parpadeando);
+        }
 
         /// <summary>Fila de la rejilla del recurso que llama, o null.</summary>
         private static DataGridViewRow Fila(Form monitor, int idRecurso)
@@ -157,6 +165,8 @@ namespace Modulo_ControlAccesos.Tests
                     Assert.Equal(new[] { "1", "1", "1", "1" }, Enumerable.Range(1, 4).Select(i => Fila(monitor, _Portero).Cells[i].Tag));
                 });
                 Assert.Single(Videos());
+                // Su zona parpadea aunque tenga otro recurso que no llama
+                Assert.True(Parpadea(monitor, _Porteria));
 
                 // Puerta 1 desde la fila, puerta 2 desde la ventana de vídeo
                 PulsarBoton(monitor, _Portero, 2);
@@ -167,6 +177,7 @@ namespace Modulo_ControlAccesos.Tests
                 Assert.True(Espera(d, "/terminarLlamadaPortero"));
                 Assert.Equal(0, Ui.Ejecutar(() => Rejilla(monitor).Rows.Count));
                 Assert.Empty(Videos());
+                Assert.False(Parpadea(monitor, _Porteria));
                 Assert.Empty(Dialogos.Inesperados);
             }
         }

@@ -13,9 +13,11 @@ namespace Modulo_ControlAccesos.Tests
     {
         private const string Licencia = "Se ha excedido el número de usuario licenciados para el Módulo de Control de Accesos.\nPóngase en contacto con su mayorista para actualizar la licencia";
 
+        /// <summary>Perfil con su calendario (campo obligatorio de la ficha).</summary>
         private static int Perfil(string nombre, bool asignableATrabajadores = false)
         {
-            return (int)BaseDatos.Ejecutar("INSERT INTO ACC_Perfil (Nombre, AsignableATrabajadores) VALUES (@p0, @p1)", nombre, asignableATrabajadores);
+            long calendario = BaseDatos.Ejecutar("INSERT INTO PAC_Calendario (Nombre) VALUES (@p0)", "Calendario " + nombre);
+            return (int)BaseDatos.Ejecutar("INSERT INTO ACC_Perfil (Nombre, AsignableATrabajadores, IDCalendario) VALUES (@p0, @p1, @p2)", nombre, asignableATrabajadores, calendario);
         }
 
         private static void LectorDePerfil(int perfil, int lector, int? calendario = null, bool rele = false)

@@ -123,15 +123,14 @@ namespace Modulo_ControlAccesos.Tests
         }
 
         [Fact]
-        public void NombreRepetidoNoSeGuarda()
+        public void NombreVacioORepetidoNoSeGuarda()
         {
             BaseDatos.Ejecutar("INSERT INTO ACC_Ruta (Nombre) VALUES ('Garaje')");
             FEntidad_RutaAccesos ventana = AbrirApartado<FEntidad_RutaAccesos>(10002);
-            Ui.Ejecutar(() =>
-            {
-                ventana.BotonNuevo.PerformClick();
-                Escribir(ventana, "_GCRuta", "Nombre", "Garaje");
-            });
+            Ui.Ejecutar(() => ventana.BotonNuevo.PerformClick());
+            Assert.Equal("El campo «Nombre» es obligatorio.", PulsarConMensaje(ventana.BotonGuardar));
+            Assert.Equal(1, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Ruta"));
+            Ui.Ejecutar(() => Escribir(ventana, "_GCRuta", "Nombre", "Garaje"));
             Assert.Equal("Ya existe un ruta de accesos con ese mismo nombre", PulsarConMensaje(ventana.BotonGuardar));
             Assert.Equal(1, BaseDatos.Contar("SELECT COUNT(*) FROM ACC_Ruta"));
         }

@@ -168,13 +168,13 @@ namespace Modulo_ControlAccesos.Tests
         {
             int ana = Persona("Ana"), cliente = Persona("Carlos", trabajador: false), oficina = Zona("Oficina");
             Estancia(ana, oficina, Dia.AddHours(8), TimeSpan.FromHours(8));
-            Estancia(ana, oficina, Dia.AddDays(20).AddHours(8), TimeSpan.FromHours(7.5));
+            Estancia(ana, oficina, Dia.AddDays(20).AddHours(2), TimeSpan.FromHours(20.5));
             Estancia(ana, oficina, Dia.AddMonths(1).AddHours(8), TimeSpan.FromHours(1));
             // Un cliente no es un trabajador: no sale en la vista mensual
             Estancia(cliente, oficina, Dia.AddHours(8), TimeSpan.FromHours(2));
 
             PGVisorInformes visor = Abrir(10005);
-            Assert.Equal(new[] { "Ana Prueba|2026-04|60|01:00:00", "Ana Prueba|2026-03|930|15:30:00" },
+            Assert.Equal(new[] { "Ana Prueba|2026-04|60|01:00:00", "Ana Prueba|2026-03|1710|28:30:00" },
                 Filas(visor, "Persona", "Mes", "Minutos", "Tiempo"));
 
             // El mes de búsqueda tecleado deja solo ese mes
@@ -183,7 +183,7 @@ namespace Modulo_ControlAccesos.Tests
                 visor.PanelBusqueda.EditoresDe("Mes")[0].Text = "2026-03";
                 visor.PanelBusqueda.BotonBuscar.PerformClick();
             });
-            Assert.Equal(new[] { "Ana Prueba|Oficina|2026-03|930" }, Filas(visor, "Persona", "Zona", "Mes", "Minutos"));
+            Assert.Equal(new[] { "Ana Prueba|Oficina|2026-03|1710" }, Filas(visor, "Persona", "Zona", "Mes", "Minutos"));
         }
 
         [Fact]
