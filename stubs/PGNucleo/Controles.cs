@@ -173,12 +173,28 @@ namespace PGNucleo
         }
     }
 
-    /// <summary>Columna de rejilla cuyas celdas muestran un <see cref="PGTextoCompuesto"/> (o cualquier valor) como texto.</summary>
+    /// <summary>Columna de rejilla cuyas celdas muestran un <see cref="PGTextoCompuesto"/> (o cualquier valor) como texto,
+    /// en tantas líneas como tenga.</summary>
     public class PGDataGridViewColumn_Extra : DataGridViewTextBoxColumn
     {
         public PGDataGridViewColumn_Extra()
         {
             DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+            CellTemplate = new CeldaVariasLineas();
+        }
+
+        /// <summary>Celda de texto que pinta todas sus líneas (Mono pinta el texto de una celda en una sola).</summary>
+        private class CeldaVariasLineas : DataGridViewTextBoxCell
+        {
+            protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value,
+                object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
+            {
+                base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts & ~DataGridViewPaintParts.ContentForeground);
+                if ((paintParts & DataGridViewPaintParts.ContentForeground) == 0 || formattedValue == null) return;
+                Color color = (cellState & DataGridViewElementStates.Selected) != 0 ? cellStyle.SelectionForeColor : cellStyle.ForeColor;
+                Rectangle area = new Rectangle(cellBounds.X + 2, cellBounds.Y + 1, cellBounds.Width - 4, cellBounds.Height - 2);
+                TextRenderer.DrawText(graphics, formattedValue.ToString(), cellStyle.Font, area, color, TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak);
+            }
         }
     }
 

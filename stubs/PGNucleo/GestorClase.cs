@@ -227,11 +227,12 @@ namespace PGNucleo
 
         private int _Alto = 100, _AnchoEtiquetas;
 
-        /// <summary> Tamaño que necesitan los campos (para los diálogos). </summary>
+        /// <summary> Tamaño que necesitan los campos (para los diálogos), con los rótulos enteros. </summary>
         public override Size GetPreferredSize(Size proposedSize)
         {
             Construir();
-            return new Size(Math.Max(440, _AnchoEtiquetas + 280), _Alto);
+            int rotulos = _Construidos.OfType<CampoRotulo>().Select(c => TextRenderer.MeasureText(c.Editor.Text, c.Editor.Font).Width + 20).DefaultIfEmpty(0).Max();
+            return new Size(Math.Max(Math.Max(440, _AnchoEtiquetas + 280), rotulos), _Alto);
         }
 
         #endregion

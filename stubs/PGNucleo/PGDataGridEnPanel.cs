@@ -50,6 +50,14 @@ namespace PGNucleo.Controles
             base.OnCellMouseDown(e);
         }
 
+        protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
+        {
+            base.OnCellValueChanged(e);
+            // Mono no vuelve a medir la fila al cambiar un valor: un texto de dos líneas quedaría en una
+            if (AutoSizeRowsMode != DataGridViewAutoSizeRowsMode.None && e.RowIndex >= 0)
+                AutoResizeRow(e.RowIndex);
+        }
+
         protected override void OnCurrentCellChanged(EventArgs e)
         {
             base.OnCurrentCellChanged(e);

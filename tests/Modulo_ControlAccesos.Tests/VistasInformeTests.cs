@@ -184,6 +184,10 @@ namespace Modulo_ControlAccesos.Tests
                 visor.PanelBusqueda.BotonBuscar.PerformClick();
             });
             Assert.Equal(new[] { "Ana Prueba|Oficina|2026-03|1710" }, Filas(visor, "Persona", "Zona", "Mes", "Minutos"));
+
+            // Cerrar cierra el visor, que el contenedor abre sin modal
+            Ui.Ejecutar(() => ((Button)visor.CancelButton).PerformClick());
+            Assert.True(Ui.Ejecutar(() => visor.IsDisposed));
         }
 
         [Fact]
