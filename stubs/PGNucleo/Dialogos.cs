@@ -157,10 +157,10 @@ namespace PGNucleo
             if (Control is GestorClase gc)
             {
                 // Lee los controles en los campos y busca el primer obligatorio visible vacío
-                GestorClase.Campo vacio = gc.CamposObligatoriosVacios().FirstOrDefault();
-                if (vacio != null)
+                string aviso = gc.AvisoCampoObligatorioVacio();
+                if (aviso != null)
                 {
-                    PGMessageBox.Avisar("El campo «" + (vacio.Etiqueta ?? vacio.Nombre) + "» es obligatorio.", Text);
+                    PGMessageBox.Avisar(aviso, Text);
                     return;
                 }
             }

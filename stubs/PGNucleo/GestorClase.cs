@@ -140,12 +140,13 @@ namespace PGNucleo
             }
         }
 
-        /// <summary> Los campos visibles obligatorios que están vacíos (lee antes los controles). </summary>
-        public List<Campo> CamposObligatoriosVacios()
+        /// <summary> El aviso del primer campo visible obligatorio que está vacío, o null (lee antes los controles). </summary>
+        public string AvisoCampoObligatorioVacio()
         {
             Construir();
             foreach (Campo c in Configuracion) c.LeerEditor();
-            return Configuracion.Where(c => c.Obligatorio && c.Visible && c.EstaVacio).ToList();
+            Campo vacio = Configuracion.FirstOrDefault(c => c.Obligatorio && c.Visible && c.EstaVacio);
+            return vacio == null ? null : "El campo «" + (vacio.Etiqueta ?? vacio.Nombre) + "» es obligatorio.";
         }
 
         private static PropertyInfo Propiedad(Type tipo, Campo c)

@@ -145,11 +145,11 @@ namespace PGNucleo
             try
             {
                 Formulario.LeerDatosDeControles();
-                GestorClase.Campo vacio = Categorias.Where(c => c.Panel != null).SelectMany(c => c.Panel.Controls.OfType<GestorClase>())
-                    .SelectMany(gc => gc.CamposObligatoriosVacios()).FirstOrDefault();
-                if (vacio != null)
+                string aviso = Categorias.Where(c => c.Panel != null).SelectMany(c => c.Panel.Controls.OfType<GestorClase>())
+                    .Select(gc => gc.AvisoCampoObligatorioVacio()).FirstOrDefault(a => a != null);
+                if (aviso != null)
                 {
-                    PGMessageBox.Avisar("El campo «" + (vacio.Etiqueta ?? vacio.Nombre) + "» es obligatorio.", Text);
+                    PGMessageBox.Avisar(aviso, Text);
                     return;
                 }
                 if (!Formulario.ValidarControles()) return;
