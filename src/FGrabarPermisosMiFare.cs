@@ -149,7 +149,8 @@ namespace Modulo_ControlAccesos
             catch (Exception)
             {
                 // Any failure not handled above, including database errors, ends here with the
-                // generic command message.
+                // generic command message, and the wait cursor is taken off.
+                Cursor = Cursors.Default;
                 PGMessageBox.Error(Resources.Tesa_ErrorEnviarComandoTS1000, Resources.Tesa_Titulo_Mensajes);
                 return;
             }

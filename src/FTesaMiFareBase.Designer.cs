@@ -37,6 +37,11 @@ namespace Modulo_ControlAccesos
             {
                 components.Dispose();
             }
+            if (disposing && Grabador != null)
+            {
+                Grabador.MandarMensaje -= AnotarMensaje;
+                Grabador.RecibirMensaje -= AnotarMensaje;
+            }
             base.Dispose(disposing);
         }
 
@@ -281,7 +286,8 @@ namespace Modulo_ControlAccesos
         {
             this.ActiveControl = this._BCancelar;
 
-            var lectores = new BD.BDDataContext().REC_Recursos
+            using var dc = new BD.BDDataContext();
+            var lectores = dc.REC_Recursos
                         .Where(rec => rec.IDTipoRecurso == -600)
                         .AsEnumerable()
                         .Select(r => new { r, configLector = (PAComun.ConfiguracionRecursosXML.ConfiguracionLectorTarjetasTesa)(object)PAComun.ExtensionBD.LeerConfiguracion(r) })
@@ -310,14 +316,13 @@ namespace Modulo_ControlAccesos
         {
             Grabador = GrabadorTesaLib.GrabadorTesa.Instancia;
             mensajesLog = new BindingList<MensajeLog>();
-            Grabador.MandarMensaje += (direccionIP, puerto, mensaje) =>
-            {
-                mensajesLog.Add(new MensajeLog() { DireccionIP = direccionIP, Puerto = puerto, Mensaje = mensaje, Fecha = DateTime.Now });
-            };
-            Grabador.RecibirMensaje += (direccionIP, puerto, mensaje) =>
-            {
-                mensajesLog.Add(new MensajeLog() { DireccionIP = direccionIP, Puerto = puerto, Mensaje = mensaje, Fecha = DateTime.Now });
-            };
+            Grabador.MandarMensaje += AnotarMensaje;
+            Grabador.RecibirMensaje += AnotarMensaje;
+        }
+
+        private void AnotarMensaje(string direccionIP, int puerto, byte[] mensaje)
+        {
+            mensajesLog.Add(new MensajeLog() { DireccionIP = direccionIP, Puerto = puerto, Mensaje = mensaje, Fecha = DateTime.Now });
         }
         public ComponentFactory.Krypton.Toolkit.KryptonHeaderGroup kryptonHeaderGroup1;
         private ComponentFactory.Krypton.Toolkit.KryptonButton _BCancelar;

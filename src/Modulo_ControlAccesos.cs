@@ -33,11 +33,9 @@ namespace Modulo_ControlAccesos
         {
             get
             {
-                // Only the two-letter language prefix of the current thread culture counts, so
-                // "fr-FR" and "fr-CA" both pick the French manual. A culture whose name is shorter
-                // than two characters, such as the invariant culture (empty name), makes Substring
-                // throw.
-                switch (Thread.CurrentThread.CurrentCulture.Name.Substring(0, 2))
+                // Only the two-letter language of the current thread culture counts, so "fr-FR"
+                // and "fr-CA" both pick the French manual.
+                switch (Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName)
                 {
                     case "fr":
                         return "Chapitre.Controle.Acces.pdf";
@@ -117,9 +115,7 @@ namespace Modulo_ControlAccesos
                 apartado.ID = 10004;
                 apartado.Nombre = Resources.Modulo_ControlAccesos_NombreApartadoConfiguracion;
                 apartado.Descripcion = Resources.Modulo_ControlAccessos_DescripcionApartadoConfiguracion;
-                // Posicion 3 is also used by the monitor screen above, so these two entries tie on
-                // position.
-                apartado.Posicion = 3;
+                apartado.Posicion = 4;
                 apartado.Imagen = PAComun.Properties.Resources.Apartado_ConfiguracionAccesos;
                 apartado.ClaseFormulario = typeof(FConfiguracion);
                 aplicaciones.Add(apartado);

@@ -408,7 +408,7 @@ namespace Modulo_ControlAccesos
         private bool DialogoAccesosPersona_OnAceptar(object sender)
         {
             // Validation queries run through a context of its own, not the window's DC.
-            var DC = new BDDataContext();
+            using var DC = new BDDataContext();
             var cgen = (sender as PGDialogoModal).Control as GestorClase;
             // Checks stop at the first failing person and phone, and only that one error is shown.
             foreach (BD.PAC_Persona p in _PersonasSeleccionadas)

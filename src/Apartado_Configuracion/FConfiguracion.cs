@@ -163,8 +163,14 @@ namespace Modulo_ControlAccesos.Apartado_Configuracion
 		public bool HayDatosModificados()
 		{
 			// A non-empty change set in the shared context counts as modified, so inserts and
-			// deletes from group edits are reported here as well as module configuration updates.
-			return _DC.GetChangeSet().Deletes.Count != 0 || _DC.GetChangeSet().Inserts.Count != 0 || _DC.GetChangeSet().Updates.Count != 0;
+			// deletes from group edits are reported here; the options count when the controls
+			// differ from the stored configuration, which is written only by Guardar.
+			ModuloGestionAccesos.Configuracion_ModuloAccesos configuracion = (ModuloGestionAccesos.Configuracion_ModuloAccesos)_DC.PGT_Modulos.First((PGT_Modulo x) => x.ID == 10001).LeerConfiguracion() ?? new ModuloGestionAccesos.Configuracion_ModuloAccesos();
+			return _DC.GetChangeSet().Deletes.Count != 0 || _DC.GetChangeSet().Inserts.Count != 0 || _DC.GetChangeSet().Updates.Count != 0
+				|| RBLanzarVideo.Checked != (configuracion.ComportamientosLlamada == ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVentanaVideo)
+				|| RBNoLanzarVideo.Checked != (configuracion.ComportamientosLlamada == ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.NoLanzarVentanaVideo)
+				|| RBLanzarVideoSolo.Checked != (configuracion.ComportamientosLlamada == ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVideo)
+				|| _CBAbrirVideo.Checked != configuracion.IniciarStreamVideoSinLlamada || _CBUsarGrupos.Checked != configuracion.UtilizarGruposPresencia;
 		}
 
 		private void COrganigrama_OnGrupoEditado(object sender, GroupListChangedEventArgs e)
@@ -228,6 +234,10 @@ namespace Modulo_ControlAccesos.Apartado_Configuracion
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && _DC != null)
+			{
+				_DC.Dispose();
 			}
 			base.Dispose(disposing);
 		}

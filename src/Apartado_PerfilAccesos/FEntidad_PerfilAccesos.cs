@@ -192,6 +192,7 @@ namespace Modulo_ControlAccesos.Apartado_PerfilAccesos
                     tamanoImagen = new Size(40, 40);
                 }
                 _DGVPersonas.Rows[fila].Cells["Col_Foto"].Value = PGUtilidades.GenerarBitmapDeImagen(fotoPersona, tamanoImagen);
+                fotoPersona?.Dispose();
 
                 // Añadimos el trabajador
                 _DGVPersonas.Rows[fila].Cells["Col_Nombre"].Value = accPersona.PAC_Persona.NombreCompleto;

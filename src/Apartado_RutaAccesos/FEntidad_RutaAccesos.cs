@@ -58,7 +58,7 @@ namespace Modulo_ControlAccesos.Apartado_RutaAccesos
 
             foreach (var ACC_Ruta_Recurso in (Entidad as Entidad_RutaAccesos).BDRuta.ACC_Ruta_Recursos)
             {
-                using (var Fila = new DataGridViewRow())
+                var Fila = new DataGridViewRow();
                 {
                     var IndiceFila = this._GridLectores.Rows.Add(Fila);
 

@@ -649,6 +649,8 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
             try
             {
                 this.DesHabilitaControles();
+                // The plan is shown again first, so the icons of an earlier load are not kept.
+                paVisordePlanos.MostrarPlanoAcceso(paVisordePlanos.BDZonaSeleccionada);
 
                 foreach (var Escenaobjetos in paVisordePlanos.Escena.Objetos.Where(o => o is SCNObjeto_Zona))
                 {
@@ -677,30 +679,28 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                                     new Size(40, 40);
                                 }
 
-                                // The bitmap is generated at the current _TamImagenRowGrid before
-                                // that size is adjusted for this zone, and only the placement
-                                // below uses the adjusted size.
+                                // The bitmap is generated at _TamImagenRowGrid, and only the
+                                // placement below uses the size adjusted for this zone.
                                 var icono = new SCNObjeto_Imagen((Image)PGUtilidades.GenerarBitmapDeImagen(img, _TamImagenRowGrid));
+                                Size tamIcono = _TamImagenRowGrid;
 
                                 // Shrinks the icon to fit a zone no wider, or no taller, than the
-                                // icon, leaving a 10-unit margin. _TamImagenRowGrid is a field, so
-                                // a reduced size stays in effect for later icons and later
-                                // reloads.
-                                if (Escenaobjetos.Ancho <= _TamImagenRowGrid.Width)
+                                // icon, leaving a 10-unit margin.
+                                if (Escenaobjetos.Ancho <= tamIcono.Width)
                                 {
-                                    _TamImagenRowGrid.Height = (int)(_TamImagenRowGrid.Height * ((Escenaobjetos.Ancho - 10) / _TamImagenRowGrid.Width));
-                                    _TamImagenRowGrid.Width = (int)Escenaobjetos.Ancho - 10;
+                                    tamIcono.Height = (int)(tamIcono.Height * ((Escenaobjetos.Ancho - 10) / tamIcono.Width));
+                                    tamIcono.Width = (int)Escenaobjetos.Ancho - 10;
                                 }
-                                else if (Escenaobjetos.Alto <= _TamImagenRowGrid.Height)
+                                else if (Escenaobjetos.Alto <= tamIcono.Height)
                                 {
-                                    _TamImagenRowGrid.Width = (int)(_TamImagenRowGrid.Width * ((Escenaobjetos.Alto - 10) / _TamImagenRowGrid.Height));
-                                    _TamImagenRowGrid.Height = (int)Escenaobjetos.Alto - 10;
+                                    tamIcono.Width = (int)(tamIcono.Width * ((Escenaobjetos.Alto - 10) / tamIcono.Height));
+                                    tamIcono.Height = (int)Escenaobjetos.Alto - 10;
 
                                 }
 
                                 // Centres the icon in the zone. For example, a 100x80 zone with a
                                 // 56x56 icon gives the area (22, 12, 56, 56).
-                                icono.Area = new RectangleF((Escenaobjetos.Ancho - _TamImagenRowGrid.Width) / 2, (Escenaobjetos.Alto - _TamImagenRowGrid.Height) / 2, _TamImagenRowGrid.Width, _TamImagenRowGrid.Height);
+                                icono.Area = new RectangleF((Escenaobjetos.Ancho - tamIcono.Width) / 2, (Escenaobjetos.Alto - tamIcono.Height) / 2, tamIcono.Width, tamIcono.Height);
                                 // The icon ID is the resource ID, and the click handlers use it to
                                 // load the resource again.
                                 icono.ID = rec.ID;
@@ -926,7 +926,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
         /// </summary>
         public void Cerrar_Ventana(string name)
         {
-            for (int i = 0; i < Application.OpenForms.Count; i++)
+            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
             {
                 if (Application.OpenForms[i].Name.Contains(name))
                 {
@@ -974,7 +974,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                 Cmdsec |= ((uint) ((posicion - 17)) << 8);
             }
 
-            return "http://" + ip + "/comando?simula=ACCION&Param1=" + Cmdsec.ToString() + " &Param2=" + Params.ToString();
+            return "http://" + ip + "/comando?simula=ACCION&Param1=" + Cmdsec.ToString() + "&Param2=" + Params.ToString();
         }        
 
         /// <summary>
@@ -1574,7 +1574,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
             try
             {
                 var recurso = (pgGridAccesos.Rows[e.RowIndex].Tag as REC_Recurso);
-                if (pgGridAccesos.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag.ToString() != "0" && recurso != null)
+                if (pgGridAccesos.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag?.ToString() != "0" && recurso != null)
                 {
                     if (recurso.PLA_Zona != null)
                         pgArbolZonas.NodoSeleccionado = pgArbolZonas.BuscarObjetoEnArbol(recurso.PLA_Zona);
@@ -1708,24 +1708,24 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                     int y = e.CellBounds.Top + (e.CellBounds.Height - height) / 2;
                     if (e.ColumnIndex == 1)
                     {
-                        e.Graphics.DrawImage((Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.Camara, new Size(width, height)),
-                            new Rectangle(x, y, width, height));
+                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.Camara, new Size(width, height)))
+                            e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
 
                     }
                     else if (e.ColumnIndex == 2)
                     {
-                        e.Graphics.DrawImage((Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)),
-                            new Rectangle(x, y, width, height));
+                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)))
+                            e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
                     }
                     else if (e.ColumnIndex == 3)
                     {
-                        e.Graphics.DrawImage((Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)),
-                            new Rectangle(x, y, width, height));
+                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)))
+                            e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
                     }
                     else if (e.ColumnIndex == 4)
                     {
-                        e.Graphics.DrawImage((Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.ColgarLlamada, new Size(width, height)),
-                            new Rectangle(x, y, width, height));
+                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.ColgarLlamada, new Size(width, height)))
+                            e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
                     }
 
                     // Handled stops the grid from repainting over the custom icon.

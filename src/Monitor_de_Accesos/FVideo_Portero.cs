@@ -121,7 +121,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 		{
             try
 			{
-				WebClient webClient = new WebClient();
+				using (WebClient webClient = new WebClient())
 				if (puerta == 1)
 				{
 					webClient.DownloadString("http://" + IP + "/abrirPuerta");

@@ -160,6 +160,16 @@ namespace Modulo_ControlAccesos.Tests
                 Assert.False(Control<CheckBox>("_CBAbrirVideo").Checked || Control<CheckBox>("_CBUsarGrupos").Checked);
                 Assert.Equal(1, monitor.ComportamientoLlamada());
             });
+
+            // Cerrar con otra opción elegida y sin guardar pregunta si se guarda
+            Dialogos.Responder<PGFMensaje>(m => m.BotonSi.PerformClick());
+            Ui.Ejecutar(() =>
+            {
+                Control<RadioButton>("RBNoLanzarVideo").Checked = true;
+                _Ventana.Close();
+            });
+            Assert.Single(Dialogos.Vistos);
+            Assert.Equal(Config.ComportamientosdeLlamada.NoLanzarVentanaVideo, Guardada().ComportamientosLlamada);
             Assert.Empty(Dialogos.Inesperados);
         }
 

@@ -247,8 +247,11 @@ namespace Modulo_ControlAccesos.Tests
             RecursoGrabador(IP, Puerto);
             string usuario = null;
             DateTime? activacion = null, caducidad = null;
+            System.Collections.IList registro = null;
+            int anotados = 0;
 
             using (Grabador("11223344", "--usuario 25 --activacion 2026-03-01T08:30:00 --caducidad 2031-02-28T20:00:00"))
+            {
                 Leer(trabajador, f =>
                 {
                     f._BAceptar.PerformClick();
@@ -260,9 +263,16 @@ namespace Modulo_ControlAccesos.Tests
                         activacion = a.Visible ? a.Value : (DateTime?)null;
                         caducidad = c.Visible ? c.Value : (DateTime?)null;
                     }
+                    registro = (System.Collections.IList)Dialogos.Buscar<DataGridView>(f, "ListaMensajes").DataSource;
+                    anotados = registro.Count;
                     f.Close();
                 });
+                // Cerrada la ventana, su registro ya no anota lo que se hable con el grabador
+                Leer(trabajador, f => { f._BAceptar.PerformClick(); f.Close(); });
+            }
             Assert.Empty(Dialogos.Inesperados);
+            Assert.True(anotados > 0);
+            Assert.Equal(anotados, registro.Count);
             Assert.Equal("25", usuario);
             Assert.Equal(new DateTime(2026, 3, 1, 8, 30, 0), activacion);
             Assert.Equal(new DateTime(2031, 2, 28, 20, 0, 0), caducidad);

@@ -161,7 +161,7 @@ namespace Modulo_ControlAccesos.Tests
                     Assert.Equal(1, Rejilla(monitor).Rows.Count);
                     Assert.Equal("NX-1" + Environment.NewLine + "Portería", Fila(monitor, _Portero).Cells["Info"].Value.ToString());
                     Assert.Equal(_Porteria, (Arbol(monitor).NodoSeleccionado.Tag as PLA_Zona).ID);
-                    Assert.Contains(Plano(monitor).Escena.TodosLosObjetos(), o => o is SCNObjeto_Imagen && o.ID == _Portero);
+                    Assert.Single(Plano(monitor).Escena.TodosLosObjetos(), o => o is SCNObjeto_Imagen && o.ID == _Portero);
                     Assert.Equal(new[] { "1", "1", "1", "1" }, Enumerable.Range(1, 4).Select(i => Fila(monitor, _Portero).Cells[i].Tag));
                 });
                 Assert.Single(Videos());
@@ -306,7 +306,7 @@ namespace Modulo_ControlAccesos.Tests
                 // Simulacro de acceso: orden de terminal del servicio Matrix (posición 2, 2 s)
                 SeleccionarZona(monitor, _Simulacro);
                 activar(_Simulacro, 2);
-                Assert.NotNull(d.Esperar(l => l.StartsWith("GET /comando?simula=ACCION&Param1=" + 0x10012180) && l.EndsWith("&Param2=" + 0x30000014), 3000));
+                Assert.True(Espera(d, "/comando?simula=ACCION&Param1=" + 0x10012180 + "&Param2=" + 0x30000014));
 
                 // Concentrador (zona hija de la elegida): salida del módulo por el servicio Matrix; 2N por su orden de salida
                 SeleccionarZona(monitor, _Portero2N);
