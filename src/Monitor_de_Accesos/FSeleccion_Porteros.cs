@@ -225,9 +225,9 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
             int i = 0;
             for(int x=0;x<Application.OpenForms.Count;x++)
             {
-                var dd = Application.OpenForms[x];
-                var vid = dd.Tag != null ? Application.OpenForms[x].Tag.ToString() : "";
-                if (vid.Contains("video"))
+                var formulario = Application.OpenForms[x];
+                var etiqueta = formulario.Tag != null ? formulario.Tag.ToString() : "";
+                if (etiqueta.Contains("video"))
                 {
                     i++;
                 }
@@ -590,11 +590,11 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 
                     case -23:
                     case -17:
-                        Lector_RFID_NX0125 NewGeneral = recurso.LeerConfiguracion() as Lector_RFID_NX0125;
-                        if(NewGeneral==null)
+                        Lector_RFID_NX0125 configNX0125 = recurso.LeerConfiguracion() as Lector_RFID_NX0125;
+                        if(configNX0125==null)
                             return false;
-                        return NewGeneral.Accion == Lector_RFID_NX0125.AccionTarjeta.GestionarAcceso ||
-                                 NewGeneral.Accion == Lector_RFID_NX0125.AccionTarjeta.GestionarAccesoConConversion;
+                        return configNX0125.Accion == Lector_RFID_NX0125.AccionTarjeta.GestionarAcceso ||
+                                 configNX0125.Accion == Lector_RFID_NX0125.AccionTarjeta.GestionarAccesoConConversion;
                     case -24:
                     case -22:
                     case -21:
@@ -652,12 +652,12 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                 // The plan is shown again first, so the icons of an earlier load are not kept.
                 paVisordePlanos.MostrarPlanoAcceso(paVisordePlanos.BDZonaSeleccionada);
 
-                foreach (var Escenaobjetos in paVisordePlanos.Escena.Objetos.Where(o => o is SCNObjeto_Zona))
+                foreach (var objetoZona in paVisordePlanos.Escena.Objetos.Where(o => o is SCNObjeto_Zona))
                 {
-                    PLA_Zona zona = Escenaobjetos.Tag as PLA_Zona;
+                    PLA_Zona zona = objetoZona.Tag as PLA_Zona;
                     if (zona == null)
                         continue;
-                    Escenaobjetos.Seleccionable = false;
+                    objetoZona.Seleccionable = false;
 
                     foreach (REC_Recurso rec in zona.REC_Recursos.ToList())
                     {
@@ -671,42 +671,40 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                                 if (rec.REC_TipoRecurso.IDImagen == 0)
                                 {
                                     img = PAComun.Properties.Resources.Alarma;
-                                    new Size(1, 1);
                                 }
                                 else
                                 {
                                     img = rec.REC_TipoRecurso.PAC_Imagen.LeerImagen();
-                                    new Size(40, 40);
                                 }
 
                                 // The bitmap is generated at _TamImagenRowGrid, and only the
                                 // placement below uses the size adjusted for this zone.
-                                var icono = new SCNObjeto_Imagen((Image)PGUtilidades.GenerarBitmapDeImagen(img, _TamImagenRowGrid));
+                                var icono = new SCNObjeto_Imagen(PGUtilidades.GenerarBitmapDeImagen(img, _TamImagenRowGrid));
                                 Size tamIcono = _TamImagenRowGrid;
 
                                 // Shrinks the icon to fit a zone no wider, or no taller, than the
                                 // icon, leaving a 10-unit margin.
-                                if (Escenaobjetos.Ancho <= tamIcono.Width)
+                                if (objetoZona.Ancho <= tamIcono.Width)
                                 {
-                                    tamIcono.Height = (int)(tamIcono.Height * ((Escenaobjetos.Ancho - 10) / tamIcono.Width));
-                                    tamIcono.Width = (int)Escenaobjetos.Ancho - 10;
+                                    tamIcono.Height = (int)(tamIcono.Height * ((objetoZona.Ancho - 10) / tamIcono.Width));
+                                    tamIcono.Width = (int)objetoZona.Ancho - 10;
                                 }
-                                else if (Escenaobjetos.Alto <= tamIcono.Height)
+                                else if (objetoZona.Alto <= tamIcono.Height)
                                 {
-                                    tamIcono.Width = (int)(tamIcono.Width * ((Escenaobjetos.Alto - 10) / tamIcono.Height));
-                                    tamIcono.Height = (int)Escenaobjetos.Alto - 10;
+                                    tamIcono.Width = (int)(tamIcono.Width * ((objetoZona.Alto - 10) / tamIcono.Height));
+                                    tamIcono.Height = (int)objetoZona.Alto - 10;
 
                                 }
 
                                 // Centres the icon in the zone. For example, a 100x80 zone with a
                                 // 56x56 icon gives the area (22, 12, 56, 56).
-                                icono.Area = new RectangleF((Escenaobjetos.Ancho - tamIcono.Width) / 2, (Escenaobjetos.Alto - tamIcono.Height) / 2, tamIcono.Width, tamIcono.Height);
+                                icono.Area = new RectangleF((objetoZona.Ancho - tamIcono.Width) / 2, (objetoZona.Alto - tamIcono.Height) / 2, tamIcono.Width, tamIcono.Height);
                                 // The icon ID is the resource ID, and the click handlers use it to
                                 // load the resource again.
                                 icono.ID = rec.ID;
                                 icono.Seleccionable = true;
-                                Escenaobjetos.AñadirHijo(icono);
-                                Escenaobjetos.Seleccionable = true;
+                                objetoZona.AñadirHijo(icono);
+                                objetoZona.Seleccionable = true;
                             }
                         }
                         catch (Exception ex)
@@ -1219,13 +1217,13 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                     //CARGO EL COLOR DE LA ZONA                    
                                         try
                                         {
-                                            var zona = DC.PLA_TipoZonas.Where(r => r.ID.ToString() == recurso.PLA_Zona.IDTipoZona.ToString()).ToList().FirstOrDefault();
-                                            if (zona != null && zona.Color != "")
+                                            var tipoZona = DC.PLA_TipoZonas.Where(r => r.ID.ToString() == recurso.PLA_Zona.IDTipoZona.ToString()).ToList().FirstOrDefault();
+                                            if (tipoZona != null && tipoZona.Color != "")
                                             {
                                                 // The zone type colour is stored as hex without '#'.
                                                 // A bad value is swallowed and the row keeps its
                                                 // default colour.
-                                                Color color = System.Drawing.ColorTranslator.FromHtml("#" + zona.Color);
+                                                Color color = System.Drawing.ColorTranslator.FromHtml("#" + tipoZona.Color);
                                                 pgGridAccesos.Rows[pos].DefaultCellStyle.SelectionBackColor = color;
                                             }
 
@@ -1302,12 +1300,12 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 
             try
             {
-                foreach (DataGridViewRow val in pgGridAccesos.Rows)
+                foreach (DataGridViewRow fila in pgGridAccesos.Rows)
                 {
-                    var recurso = (val.Tag as REC_Recurso);
+                    var recurso = (fila.Tag as REC_Recurso);
                     if (recurso.ID == RecursoSelecionado.ID)
                     {
-                        val.Selected = true;
+                        fila.Selected = true;
 
                          return true;
                     }
@@ -1426,22 +1424,22 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
             try
             {
                 bool refresco = false;
-                foreach (var obj in paVisordePlanos.Escena.Objetos.Where(o => o is PAComun.Zonas.SCNObjeto_Zona))
+                foreach (var objetoZona in paVisordePlanos.Escena.Objetos.Where(o => o is PAComun.Zonas.SCNObjeto_Zona))
                 {
-                    PLA_Zona zona = obj.Tag as PLA_Zona;
+                    PLA_Zona zona = objetoZona.Tag as PLA_Zona;
                     if (zona == null)
                         continue;
                     foreach (var rec in zona.REC_Recursos.ToList())
                     {
                         if (LlamadasEntrantes.IndexOf(rec.ID.ToString()) >= 0)
                         {
-                            (obj as PAComun.Zonas.SCNObjeto_Zona).Parpadear(true);
+                            (objetoZona as PAComun.Zonas.SCNObjeto_Zona).Parpadear(true);
                             refresco = true;
                             break;
                         }
                          else
                          {
-                            (obj as PAComun.Zonas.SCNObjeto_Zona).Parpadear(false);
+                            (objetoZona as PAComun.Zonas.SCNObjeto_Zona).Parpadear(false);
                             refresco = true;
                         }
                     }
@@ -1464,12 +1462,12 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
         {
             try
             {
-                foreach (DataGridViewRow val in pgGridAccesos.Rows)
+                foreach (DataGridViewRow fila in pgGridAccesos.Rows)
                 {
-                    var recurso = (val.Tag as REC_Recurso);
+                    var recurso = (fila.Tag as REC_Recurso);
                     if (recurso.ID == RecursoSelecionado.ID)
                     {
-                        return val;
+                        return fila;
                     }
                 }
 
@@ -1708,23 +1706,23 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
                     int y = e.CellBounds.Top + (e.CellBounds.Height - height) / 2;
                     if (e.ColumnIndex == 1)
                     {
-                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.Camara, new Size(width, height)))
+                        using (Image icono = PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.Camara, new Size(width, height)))
                             e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
 
                     }
                     else if (e.ColumnIndex == 2)
                     {
-                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)))
+                        using (Image icono = PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)))
                             e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
                     }
                     else if (e.ColumnIndex == 3)
                     {
-                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)))
+                        using (Image icono = PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.AbrirPuerta, new Size(width, height)))
                             e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
                     }
                     else if (e.ColumnIndex == 4)
                     {
-                        using (Image icono = (Image)PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.ColgarLlamada, new Size(width, height)))
+                        using (Image icono = PGUtilidades.GenerarBitmapDeImagen(PGNucleo.Properties.Resources.ColgarLlamada, new Size(width, height)))
                             e.Graphics.DrawImage(icono, new Rectangle(x, y, width, height));
                     }
 

@@ -26,7 +26,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 
 		public string configuracionPortero = "";
 
-		private Timer t;
+		private Timer _TimerCierreAutomatico;
 
 		public bool _cierreAutomatico = false;
 
@@ -64,7 +64,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 
 		public void CierreAutomatico(object sender, EventArgs e)
 		{
-			t.Enabled = false;
+			_TimerCierreAutomatico.Enabled = false;
 			Close();
 		}
 
@@ -85,17 +85,17 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 				_BPuerta2.Visible = LeerConfiguracion(1);
 				if (_cierreAutomatico)
 				{
-					t = new Timer();
-					t.Tick += CierreAutomatico;
-					t.Interval = 7000;
-					t.Enabled = true;
+					_TimerCierreAutomatico = new Timer();
+					_TimerCierreAutomatico.Tick += CierreAutomatico;
+					_TimerCierreAutomatico.Interval = 7000;
+					_TimerCierreAutomatico.Enabled = true;
 				}
 				Text = Nombre;
 				LabelNombre.Text = Nombre;
 				LabelIP.Text = "Direccion IP: " + IP;
 				LabelMAC.Text = "Direccion MAC: " + Mac;
 				// Sets a 1 ms network buffer for the live stream.
-				string[] array = new string[1] { ":network-caching=1" };
+				string[] opciones = new string[1] { ":network-caching=1" };
 				string directorio = "VLC";
 				VlcControl vlcControl = new VlcControl();
 				vlcControl.BeginInit();
@@ -109,7 +109,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 				}
 				vlcControl.EndInit();
 				Controls.Add(vlcControl);
-				vlcControl.Play(new Uri("http://" + IP + ":" + Puerto + "/stream"), array);
+				vlcControl.Play(new Uri("http://" + IP + ":" + Puerto + "/stream"), opciones);
 			}
 			catch (Exception ex)
 			{
@@ -141,7 +141,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 			}
 		}
 
-		private void KryptonButton1_Click(object sender, EventArgs e)
+		private void _BPuerta2_Click(object sender, EventArgs e)
 		{
 			AbrirPuerta(2);
 		}
@@ -212,7 +212,7 @@ namespace Modulo_ControlAccesos.Monitor_de_Accesos
 			resources.ApplyResources(_BPuerta2, "_BPuerta2");
 			_BPuerta2.Name = "_BPuerta2";
 			_BPuerta2.Values.Text = resources.GetString("_BPuerta2.Values.Text");
-			_BPuerta2.Click += KryptonButton1_Click;
+			_BPuerta2.Click += _BPuerta2_Click;
 			resources.ApplyResources(_BAceptar, "_BAceptar");
 			_BAceptar.Name = "_BAceptar";
 			_BAceptar.Values.Text = resources.GetString("_BAceptar.Values.Text");
