@@ -22,9 +22,9 @@ namespace Modulo_ControlAccesos
         /// </summary>
         public override void EjecutarAccion(int? idEntidad, PGVentanaCliente ventana)
         {
-            FLeerTarjetaMiFareTesa fActualizarLector = new FLeerTarjetaMiFareTesa();
-            fActualizarLector.ShowDialog();
-            fActualizarLector.Dispose();
+            FLeerTarjetaMiFareTesa fLeerTarjeta = new FLeerTarjetaMiFareTesa();
+            fLeerTarjeta.ShowDialog();
+            fLeerTarjeta.Dispose();
         }
         public override bool ModificaDatos => false;
     }

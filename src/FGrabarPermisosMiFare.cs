@@ -79,15 +79,15 @@ namespace Modulo_ControlAccesos
                                                 f.r,
                                                 codigoMiFare = f.configMiFare.CodigoRFID
                                             })
-                                            .Where(@as => @as.codigoMiFare == codigoMiFareLeido)
-                                            .Select(eb => eb.r).FirstOrDefault();
+                                            .Where(f => f.codigoMiFare == codigoMiFareLeido)
+                                            .Select(f => f.r).FirstOrDefault();
 
 
                     //si no está puede estar ya descargada
                     if (recurso == null)
                     {
                         // The current cursor is kept so it can be put back after the wait.
-                        Cursor claActual = Cursor;
+                        Cursor cursorActual = Cursor;
 
                         Cursor = Cursors.WaitCursor;
                         //solicitar info al serivicio
@@ -115,10 +115,10 @@ namespace Modulo_ControlAccesos
                                                     f.r,
                                                     codigoMiFare = f.configMiFare.CodigoRFID
                                                 })
-                                                .Where(@as => @as.codigoMiFare == codigoMiFareLeido)
-                                                .Select(eb => eb.r).FirstOrDefault();
+                                                .Where(f => f.codigoMiFare == codigoMiFareLeido)
+                                                .Select(f => f.r).FirstOrDefault();
 
-                        Cursor = claActual;
+                        Cursor = cursorActual;
                     }
 
                     if (recurso != null)
@@ -136,7 +136,7 @@ namespace Modulo_ControlAccesos
                             dc.SubmitChanges();
                         }
 
-                        PGMessageBox.Informar(string.Format(Resources.Tesa_TarjetaGrabadaOK_fmt, (object)codigoMiFareLeido, persona.NombreCompleto)
+                        PGMessageBox.Informar(string.Format(Resources.Tesa_TarjetaGrabadaOK_fmt, codigoMiFareLeido, persona.NombreCompleto)
                                              , Resources.Tesa_Titulo_Mensajes);
                     }
                     else

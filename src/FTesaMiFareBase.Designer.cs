@@ -290,7 +290,7 @@ namespace Modulo_ControlAccesos
             var lectores = dc.REC_Recursos
                         .Where(rec => rec.IDTipoRecurso == -600)
                         .AsEnumerable()
-                        .Select(r => new { r, configLector = (PAComun.ConfiguracionRecursosXML.ConfiguracionLectorTarjetasTesa)(object)PAComun.ExtensionBD.LeerConfiguracion(r) })
+                        .Select(r => new { r, configLector = (PAComun.ConfiguracionRecursosXML.ConfiguracionLectorTarjetasTesa)PAComun.ExtensionBD.LeerConfiguracion(r) })
                         .Select(e => new { ID = e.r.ID, Texto = $"{e.r.Nombre} ({e.configLector.DireccionIP}:{e.configLector.Puerto})", Configuracion = e.configLector })
                         .ToList();
             comboLector.DataSource = lectores;

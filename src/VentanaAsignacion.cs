@@ -96,14 +96,14 @@ namespace Modulo_ControlAccesos
             set { _ListaGrupos = value; }
         }
 
-        private BD.PREA_Grupo_Trabajador _GrupoAsignado;
+        private BD.PREA_Grupo_Trabajador _GrupoTrabajadorAsignado;
         /// <summary>
         /// Grupo al que está asignado la persona indicada
         /// </summary>
         public BD.PREA_Grupo_Trabajador GrupoTrabajadorAsignado
         {
-            get { return _GrupoAsignado; }
-            set { _GrupoAsignado = value; }
+            get { return _GrupoTrabajadorAsignado; }
+            set { _GrupoTrabajadorAsignado = value; }
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Modulo_ControlAccesos
                     var m = DC.PGT_Modulos.First(x => x.ID == 10001);
                     if (m != null)
                     {
-                        var configuracion = (PAComun.ModuloGestionAccesos.ModuloGestionAccesos.Configuracion_ModuloAccesos)PAComun.ExtensionBD.LeerConfiguracion(m);
+                        var configuracion = (PAComun.ModuloGestionAccesos.ModuloGestionAccesos.Configuracion_ModuloAccesos)m.LeerConfiguracion();
                         if (configuracion != null && configuracion.UtilizarGruposPresencia)
                         {
                             gc.Configuracion.Add(new GestorClase.CampoRotulo(Resources.Acciones_Apartado_ResponsableGrupo));
@@ -408,7 +408,7 @@ namespace Modulo_ControlAccesos
         private bool DialogoAccesosPersona_OnAceptar(object sender)
         {
             // Validation queries run through a context of its own, not the window's DC.
-            using var DC = new BDDataContext();
+            using var dc = new BDDataContext();
             var cgen = (sender as PGDialogoModal).Control as GestorClase;
             // Checks stop at the first failing person and phone, and only that one error is shown.
             foreach (BD.PAC_Persona p in _PersonasSeleccionadas)
@@ -424,7 +424,7 @@ namespace Modulo_ControlAccesos
                         return false;
                     }
 
-                    var pv = p.ValidarTelefonoParaAccesos(DC, p.TelefonoFijo);
+                    var pv = p.ValidarTelefonoParaAccesos(dc, p.TelefonoFijo);
                     if (pv != null)
                     {
                         PGMessageBox.Error(Resources.Acciones_Apartado_ElTelefonoFijoDeEsteUsuarioEstaRepetidoConElDe_Etc + pv.NombreCompleto + ". " + Resources.Acciones_Apartado_LosTelefonosQueSeUtilizanParaAccesosDebenSerUn_Etc);
@@ -440,7 +440,7 @@ namespace Modulo_ControlAccesos
                         return false;
                     }
 
-                    var pv = p.ValidarTelefonoParaAccesos(DC, p.TelefonoMovil);
+                    var pv = p.ValidarTelefonoParaAccesos(dc, p.TelefonoMovil);
                     if (pv != null)
                     {
                         PGMessageBox.Error(Resources.Acciones_Apartado_ElTelefonoMovilDeEsteUsuarioEstaRepetidoConElD_Etc + pv.NombreCompleto + ". " + Resources.Acciones_Apartado_LosTelefonosQueSeUtilizanParaAccesosDebenSerUn_Etc);
@@ -456,7 +456,7 @@ namespace Modulo_ControlAccesos
                         return false;
                     }
 
-                    var pv = p.ValidarTelefonoParaAccesos(DC, p.TelefonoTrabajo);
+                    var pv = p.ValidarTelefonoParaAccesos(dc, p.TelefonoTrabajo);
                     if (pv != null)
                     {
                         PGMessageBox.Error(Resources.Acciones_Apartado_ElTelefonoTrabajoDeEsteUsuarioEstaRepetidoConE_Etc + pv.NombreCompleto + ". " + Resources.Acciones_Apartado_LosTelefonosQueSeUtilizanParaAccesosDebenSerUn_Etc);
@@ -472,7 +472,7 @@ namespace Modulo_ControlAccesos
                         return false;
                     }
 
-                    var pv = p.ValidarTelefonoParaAccesos(DC, p.TelefonoAdicional);
+                    var pv = p.ValidarTelefonoParaAccesos(dc, p.TelefonoAdicional);
                     if (pv != null)
                     {
                         PGMessageBox.Error(Resources.Acciones_Apartado_ElTelefonoAdicionalDeEsteUsuarioEstaRepetidoCo_Etc + pv.NombreCompleto + ". " + Resources.Acciones_Apartado_LosTelefonosQueSeUtilizanParaAccesosDebenSerUn_Etc);
