@@ -55,13 +55,13 @@ namespace Modulo_ControlAccesos.Apartado_Configuracion
 		{
 			// First throws if no module row with ID 10001 exists. A missing stored configuration
 			// falls back to a fresh default object.
-			ModuloGestionAccesos.Configuracion_ModuloAccesos configuracion_ModuloAccesos = (ModuloGestionAccesos.Configuracion_ModuloAccesos)dc.PGT_Modulos.First((PGT_Modulo x) => x.ID == 10001).LeerConfiguracion();
-			if (configuracion_ModuloAccesos == null)
+			ModuloGestionAccesos.Configuracion_ModuloAccesos configuracion = (ModuloGestionAccesos.Configuracion_ModuloAccesos)dc.PGT_Modulos.First((PGT_Modulo x) => x.ID == 10001).LeerConfiguracion();
+			if (configuracion == null)
 			{
-				configuracion_ModuloAccesos = new ModuloGestionAccesos.Configuracion_ModuloAccesos();
+				configuracion = new ModuloGestionAccesos.Configuracion_ModuloAccesos();
 			}
 			// A value outside the three handled cases leaves every radio button unchecked.
-			switch (configuracion_ModuloAccesos.ComportamientosLlamada)
+			switch (configuracion.ComportamientosLlamada)
 			{
 			case ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVentanaVideo:
 				RBLanzarVideo.Checked = true;
@@ -73,37 +73,37 @@ namespace Modulo_ControlAccesos.Apartado_Configuracion
 				RBLanzarVideoSolo.Checked = true;
 				break;
 			}
-			_CBAbrirVideo.Checked = configuracion_ModuloAccesos.IniciarStreamVideoSinLlamada;
-			_CBUsarGrupos.Checked = configuracion_ModuloAccesos.UtilizarGruposPresencia;
+			_CBAbrirVideo.Checked = configuracion.IniciarStreamVideoSinLlamada;
+			_CBUsarGrupos.Checked = configuracion.UtilizarGruposPresencia;
 			// The tree is enabled to match the stored flag, even though the handlers are attached
 			// only when the check box state changes.
-			cOrganigrama.Enabled = configuracion_ModuloAccesos.UtilizarGruposPresencia;
+			cOrganigrama.Enabled = configuracion.UtilizarGruposPresencia;
 		}
 
 		private void SetConfigModulo(BDDataContext dc)
 		{
-			PGT_Modulo pGT_Modulo = dc.PGT_Modulos.First((PGT_Modulo x) => x.ID == 10001);
-			ModuloGestionAccesos.Configuracion_ModuloAccesos configuracion_ModuloAccesos = (ModuloGestionAccesos.Configuracion_ModuloAccesos)pGT_Modulo.LeerConfiguracion();
-			if (configuracion_ModuloAccesos == null)
+			PGT_Modulo modulo = dc.PGT_Modulos.First((PGT_Modulo x) => x.ID == 10001);
+			ModuloGestionAccesos.Configuracion_ModuloAccesos configuracion = (ModuloGestionAccesos.Configuracion_ModuloAccesos)modulo.LeerConfiguracion();
+			if (configuracion == null)
 			{
-				configuracion_ModuloAccesos = new ModuloGestionAccesos.Configuracion_ModuloAccesos();
+				configuracion = new ModuloGestionAccesos.Configuracion_ModuloAccesos();
 			}
 			// With no radio button checked, the stored call behaviour is kept as it was.
 			if (RBLanzarVideo.Checked)
 			{
-				configuracion_ModuloAccesos.ComportamientosLlamada = ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVentanaVideo;
+				configuracion.ComportamientosLlamada = ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVentanaVideo;
 			}
 			else if (RBNoLanzarVideo.Checked)
 			{
-				configuracion_ModuloAccesos.ComportamientosLlamada = ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.NoLanzarVentanaVideo;
+				configuracion.ComportamientosLlamada = ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.NoLanzarVentanaVideo;
 			}
 			else if (RBLanzarVideoSolo.Checked)
 			{
-				configuracion_ModuloAccesos.ComportamientosLlamada = ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVideo;
+				configuracion.ComportamientosLlamada = ModuloGestionAccesos.Configuracion_ModuloAccesos.ComportamientosdeLlamada.LanzarVideo;
 			}
-			configuracion_ModuloAccesos.IniciarStreamVideoSinLlamada = _CBAbrirVideo.Checked;
-			configuracion_ModuloAccesos.UtilizarGruposPresencia = _CBUsarGrupos.Checked;
-			pGT_Modulo.EscribirConfiguracion(configuracion_ModuloAccesos);
+			configuracion.IniciarStreamVideoSinLlamada = _CBAbrirVideo.Checked;
+			configuracion.UtilizarGruposPresencia = _CBUsarGrupos.Checked;
+			modulo.EscribirConfiguracion(configuracion);
 			dc.SubmitChanges();
 		}
 

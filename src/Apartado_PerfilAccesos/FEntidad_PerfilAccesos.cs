@@ -113,7 +113,7 @@ namespace Modulo_ControlAccesos.Apartado_PerfilAccesos
         {
             _GCPerfil.LeerDatosDeControles();
 
-            foreach (DataGridViewRow row in _GridZonasObligatorias.Rows.Cast<DataGridViewRow>())
+            foreach (DataGridViewRow row in _GridZonasObligatorias.Rows)
             {
                 ACC_Perfil_Recurso perfilRecurso = row.Tag as ACC_Perfil_Recurso;
 
@@ -220,7 +220,7 @@ namespace Modulo_ControlAccesos.Apartado_PerfilAccesos
         private void FEntidad_PerfilAccesos_Load(object sender, EventArgs e)
         {
             _DGVPersonas.InsertarItem(Resources.FEntidad_PerfilAccesos_AbrirPersona, Resources.FEntidad_PerfilAccesos_AbreLaFichaDeLaPersonaSeleccionadaEnLaLista,
-                (Image)ContenedorCliente.CrearIconoCompuesto(ContenedorCliente.ClaseDeEntidad("Entidad_Contacto"), PGTipoIcono.Abrir, new Size(24, 24)), null, ItemAbrirPersona_Click, ActivarBoton);
+                ContenedorCliente.CrearIconoCompuesto(ContenedorCliente.ClaseDeEntidad("Entidad_Contacto"), PGTipoIcono.Abrir, new Size(24, 24)), null, ItemAbrirPersona_Click, ActivarBoton);
 
             // Calendars are loaded when the window loads, so the grid combo has a list before rows
             // are shown.
@@ -236,16 +236,16 @@ namespace Modulo_ControlAccesos.Apartado_PerfilAccesos
             PAC_Persona persona = _DGVPersonas.CurrentRow.Tag as PAC_Persona;
             if (persona.TRA_Trabajador != null)
             {
-                ContenedorCliente.AbrirVentanaEntidad(ContenedorCliente.ClaseDeEntidad("Entidad_Trabajador"), ((PAC_Persona)_DGVPersonas.CurrentRow.Tag).ID);
+                ContenedorCliente.AbrirVentanaEntidad(ContenedorCliente.ClaseDeEntidad("Entidad_Trabajador"), persona.ID);
                 return;
             }
             if (persona.CLI_Cliente != null)
             {
-                ContenedorCliente.AbrirVentanaEntidad(ContenedorCliente.ClaseDeEntidad("Entidad_Cliente"), ((PAC_Persona)_DGVPersonas.CurrentRow.Tag).ID);
+                ContenedorCliente.AbrirVentanaEntidad(ContenedorCliente.ClaseDeEntidad("Entidad_Cliente"), persona.ID);
                 return;
             }
 
-            ContenedorCliente.AbrirVentanaEntidad(ContenedorCliente.ClaseDeEntidad("Entidad_Contacto"), ((PAC_Persona)_DGVPersonas.CurrentRow.Tag).ID);
+            ContenedorCliente.AbrirVentanaEntidad(ContenedorCliente.ClaseDeEntidad("Entidad_Contacto"), persona.ID);
         }
 
         bool ActivarBoton()

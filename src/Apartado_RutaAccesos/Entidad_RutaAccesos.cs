@@ -69,10 +69,10 @@ namespace Modulo_ControlAccesos.Apartado_RutaAccesos
 				Config.Descripcion = Properties.Resources.Entidad_RutaAccesos_BusqueYSeleccioneUnaRutaDeAccesosParaAbrirSuFicha;
 
 
-				PGNucleo.Clases.Areas.PGBuscador.PGCampoBusqueda CampoDescripcion = new PGNucleo.Clases.Areas.PGBuscador.PGCampoBusqueda_Cadena("Nombre",  Properties.Resources.Acciones_Apartado_Nombre);
-				CampoDescripcion.TextoAyuda = Properties.Resources.Entidad_RutaAccesos_NombreDeLaRutaDeAccesos;
+				PGNucleo.Clases.Areas.PGBuscador.PGCampoBusqueda CampoNombre = new PGNucleo.Clases.Areas.PGBuscador.PGCampoBusqueda_Cadena("Nombre",  Properties.Resources.Acciones_Apartado_Nombre);
+				CampoNombre.TextoAyuda = Properties.Resources.Entidad_RutaAccesos_NombreDeLaRutaDeAccesos;
 
-				Config.CamposBusqueda.Add(CampoDescripcion);
+				Config.CamposBusqueda.Add(CampoNombre);
 
 				// ID is a hidden result column that CampoID uses to open the chosen record.
 				Config.CamposResultado.Add(new PGNucleo.Clases.Areas.PGBuscador.PGCampoResultado("ID", "ID", false));

@@ -258,7 +258,7 @@ namespace Modulo_ControlAccesos.Apartado_RutaAccesos
             this.Categorias.Add(pgCategoriaVentana1);
             this.Categorias.Add(pgCategoriaVentana2);
             this.Name = "FEntidad_RutaAccesos";
-            this.Load += new System.EventHandler(this.FEntidad_PerfilAccesos_Load);
+            this.Load += new System.EventHandler(this.FEntidad_RutaAccesos_Load);
             ((System.ComponentModel.ISupportInitialize)(this.PanelCategoria1)).EndInit();
             this.PanelCategoria1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.PanelCategoria2)).EndInit();

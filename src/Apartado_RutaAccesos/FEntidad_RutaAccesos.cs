@@ -56,24 +56,24 @@ namespace Modulo_ControlAccesos.Apartado_RutaAccesos
             this._GridLectores.DataSource = null;
             this._GridLectores.Rows.Clear();
 
-            foreach (var ACC_Ruta_Recurso in (Entidad as Entidad_RutaAccesos).BDRuta.ACC_Ruta_Recursos)
+            foreach (var RutaRecurso in (Entidad as Entidad_RutaAccesos).BDRuta.ACC_Ruta_Recursos)
             {
                 var Fila = new DataGridViewRow();
                 {
                     var IndiceFila = this._GridLectores.Rows.Add(Fila);
 
-                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_IDPerfil.Name].Value   = ACC_Ruta_Recurso.IDRuta;
-                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_IDRecurso.Name].Value  = ACC_Ruta_Recurso.IDRecurso;
-                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_NSerie.Name].Value     = ACC_Ruta_Recurso.REC_Recurso.NSerie;
-                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_Nombre.Name].Value     = ACC_Ruta_Recurso.REC_Recurso.Descripcion;
-                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_Tipo.Name].Value       = ACC_Ruta_Recurso.REC_Recurso.REC_TipoRecurso.Referencia;
+                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_IDPerfil.Name].Value   = RutaRecurso.IDRuta;
+                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_IDRecurso.Name].Value  = RutaRecurso.IDRecurso;
+                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_NSerie.Name].Value     = RutaRecurso.REC_Recurso.NSerie;
+                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_Nombre.Name].Value     = RutaRecurso.REC_Recurso.Descripcion;
+                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_Tipo.Name].Value       = RutaRecurso.REC_Recurso.REC_TipoRecurso.Referencia;
                     
                     // A reader with no zone leaves the zone cell empty.
-                    if (ACC_Ruta_Recurso.REC_Recurso.PLA_Zona != null)
-                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_Zona.Name].Value       = ACC_Ruta_Recurso.REC_Recurso.PLA_Zona.Nombre;
+                    if (RutaRecurso.REC_Recurso.PLA_Zona != null)
+                    this._GridLectores.Rows[IndiceFila].Cells[this._GridLectores_Zona.Name].Value       = RutaRecurso.REC_Recurso.PLA_Zona.Nombre;
                     
                     // The delete handler reads the link entity back from the row's Tag.
-                    this._GridLectores.Rows[IndiceFila].Tag = ACC_Ruta_Recurso;
+                    this._GridLectores.Rows[IndiceFila].Tag = RutaRecurso;
                 }
             }
         }
@@ -96,7 +96,7 @@ namespace Modulo_ControlAccesos.Apartado_RutaAccesos
             return true;
         }
 
-        private void FEntidad_PerfilAccesos_Load(object sender, EventArgs e)
+        private void FEntidad_RutaAccesos_Load(object sender, EventArgs e)
         {
             ActualizarTablas();
         }

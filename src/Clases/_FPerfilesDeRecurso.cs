@@ -57,16 +57,16 @@ namespace Modulo_ControlAccesos.Clases
 
 				// Each link row is read inside the using block because the related profile is
 				// loaded lazily and needs the open context.
-				foreach (ACC_Perfil_Recurso perfil in recurso.ACC_Perfil_Recursos)
+				foreach (ACC_Perfil_Recurso perfilRecurso in recurso.ACC_Perfil_Recursos)
 				{
 					DataGridViewRow row = _DGVPerfiles.Rows[_DGVPerfiles.Rows.Add(1)];
 
-					row.Cells[Col_Perfil.Name].Value = perfil.ACC_Perfil.Nombre;
-					row.Cells[Col_Descripcion.Name].Value = perfil.ACC_Perfil.Descripcion;
-					row.Cells[Col_Calendario.Name].Value = perfil.PAC_Calendario?.Nombre;
+					row.Cells[Col_Perfil.Name].Value = perfilRecurso.ACC_Perfil.Nombre;
+					row.Cells[Col_Descripcion.Name].Value = perfilRecurso.ACC_Perfil.Descripcion;
+					row.Cells[Col_Calendario.Name].Value = perfilRecurso.PAC_Calendario?.Nombre;
 
 					// The tag holds the profile ID, so AbrirEntidad needs no second lookup.
-					row.Tag = perfil.IDPerfil;
+					row.Tag = perfilRecurso.IDPerfil;
 				}
 			}
 		}
