@@ -13,7 +13,7 @@ using static Modulo_ControlAccesos.Tests.AccionesTests;
 
 namespace Modulo_ControlAccesos.Tests
 {
-    /// <summary>Trabajos 14 a 20: acciones sobre fichas de personas y recursos, ejecutadas por el contenedor sobre un ID.</summary>
+    /// <summary>Acciones sobre fichas de personas y recursos, ejecutadas por el contenedor sobre un ID.</summary>
     public class AccionesTests : PruebaConAnfitrion
     {
         #region Datos
@@ -94,7 +94,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajo 14: asignar perfil desde la ficha
+        #region Asignar perfil desde la ficha
 
         [Fact]
         public void AsignarPerfilDesdeLaFichaOfreceLosAsignablesYTerminaEnElLimiteDeLicencia()
@@ -124,7 +124,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajo 15: solicitud de enrolamiento SPEC
+        #region Solicitud de enrolamiento SPEC
 
         [Fact]
         public void EnrolamientoSPECPideRegistroYLectorYGuardaLaSolicitudAlConfirmar()
@@ -163,7 +163,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajos 16 y 17: informes de la persona
+        #region Informes de la persona
 
         [Fact]
         public void InformeDeAccesosDeLaPersonaMuestraSoloSusAccesos()
@@ -203,7 +203,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajos 18 y 19: lectores de la persona
+        #region Lectores de la persona
 
         /// <summary>Persona con un perfil de dos lectores (el ProfaceX ya cargado en el lector) y otra con otro perfil.</summary>
         private int PersonaConLectores(string tabla)
@@ -248,7 +248,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajo 20: perfiles de un recurso
+        #region Perfiles de un recurso
 
         [Fact]
         public void PerfilesDelRecursoMuestranSuCalendarioYEditarAbreElPerfil()
@@ -281,7 +281,7 @@ namespace Modulo_ControlAccesos.Tests
         #endregion
     }
 
-    /// <summary>Trabajo 14 tras la comprobación de licencia: la ventana de asignación desde la ficha de la persona, guardando
+    /// <summary>Tras la comprobación de licencia: la ventana de asignación desde la ficha de la persona, guardando
     /// como lo hace la acción (la licencia de pruebas no deja pasar ninguna asignación).</summary>
     public class AsignacionTrasLicenciaTests : PruebaConAnfitrion
     {

@@ -13,7 +13,7 @@ using Config = PAComun.ModuloGestionAccesos.ModuloGestionAccesos.Configuracion_M
 namespace Modulo_ControlAccesos.Tests
 {
     /// <summary>
-    /// Trabajo 6: la pantalla de configuración del módulo (10004): comportamiento ante las llamadas, abrir el vídeo sin
+    /// La pantalla de configuración del módulo (10004): comportamiento ante las llamadas, abrir el vídeo sin
     /// llamada, usar grupos de presencia y el organigrama de grupos, guardados en PGT_Modulo 10001 y en PREA_Grupo.
     /// </summary>
     public class ConfiguracionTests : PruebaConAnfitrion

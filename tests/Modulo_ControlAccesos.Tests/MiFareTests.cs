@@ -13,7 +13,7 @@ using Xunit;
 namespace Modulo_ControlAccesos.Tests
 {
     /// <summary>
-    /// Trabajos 21 y 22: grabar los permisos en una tarjeta MiFare y leerla con el grabador TESA (sustituto en
+    /// Grabar los permisos en una tarjeta MiFare y leerla con el grabador TESA (sustituto en
     /// stubs/Dispositivos), desde las acciones del trabajador. El grabador elegido de entrada es el registrado en la
     /// dirección de este equipo (PGUtilidades.IPLocal): el sustituto escucha en esa dirección.
     /// </summary>
@@ -99,7 +99,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajo 21: grabar la tarjeta
+        #region Grabar la tarjeta
 
         [Fact]
         public void GrabarTarjeta_AsignaAlTrabajadorElRecursoDeLaTarjetaPorSuCodigo()
@@ -238,7 +238,7 @@ namespace Modulo_ControlAccesos.Tests
 
         #endregion
 
-        #region Trabajo 22: leer la tarjeta
+        #region Leer la tarjeta
 
         [Fact]
         public void LeerTarjeta_MuestraUsuarioYFechas()

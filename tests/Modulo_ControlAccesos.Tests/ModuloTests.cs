@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Modulo_ControlAccesos.Tests
 {
-    /// <summary>Trabajo 1: registro de la sección y del módulo en el anfitrión, y la comprobación de licencia.</summary>
+    /// <summary>Registro de la sección y del módulo en el anfitrión, y la comprobación de licencia.</summary>
     public class ModuloTests : PruebaConAnfitrion
     {
         [Fact]

@@ -21,7 +21,7 @@ using static PAComun.ModuloGestionAccesos.ModuloGestionAccesos.Configuracion_Mod
 
 namespace Modulo_ControlAccesos.Tests
 {
-    /// <summary>Trabajos 4 y 5: el monitor de accesos (apartado 10003) y las ventanas de vídeo de los porteros.</summary>
+    /// <summary>El monitor de accesos (apartado 10003) y las ventanas de vídeo de los porteros.</summary>
     public class MonitorTests : PruebaConAnfitrion
     {
         #region Datos y ayudas

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Modulo_ControlAccesos.Tests
 {
-    /// <summary>Trabajo 2: ficha de perfiles de accesos (apartado 10001).</summary>
+    /// <summary>Ficha de perfiles de accesos (apartado 10001).</summary>
     public class PerfilesTests : PruebaDeFichas
     {
         private const string Licencia = "Se ha excedido el número de usuario licenciados para el Módulo de Control de Accesos.\nPóngase en contacto con su mayorista para actualizar la licencia";

@@ -66,7 +66,7 @@ namespace Modulo_ControlAccesos.Tests
         }
     }
 
-    /// <summary>Trabajo 3: ficha de rutas de accesos (apartado 10002).</summary>
+    /// <summary>Ficha de rutas de accesos (apartado 10002).</summary>
     public class RutasTests : PruebaDeFichas
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Modulo_ControlAccesos.Tests
 {
     /// <summary>
-    /// Trabajos 7 a 13: las siete vistas de informe del módulo, abiertas desde el contenedor en su visor, sobre
+    /// Las siete vistas de informe del módulo, abiertas desde el contenedor en su visor, sobre
     /// accesos y asignaciones que escribe cada prueba.
     /// </summary>
     public class VistasInformeTests : PruebaConAnfitrion
